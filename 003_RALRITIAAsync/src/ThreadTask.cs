@@ -894,9 +894,12 @@ namespace RALRITIA.Async
                 {
                     this.AutoResetEvent.WaitOne();
                 }
-                // The flag is cleared outside the lock, so a Continue that runs in this gap can
-                // still Set the event and leave one stray signal behind.
-                _isPause = false;
+                // The Continue that woke this wait is used up with it, so RunNow runs the task once.
+                lock (this.Synchronize)
+                {
+                    _isPause = false;
+                    _continue = false;
+                }
             }
 
             public void Dispose()
