@@ -67,8 +67,9 @@ namespace RALRITIA.Connection
     public enum BIMScene
     {
         /// <summary>
-        /// Numbering starts at 1, so a default(BIMScene) of 0 matches no member.
+        /// 未指定场景（不发送 scenes）
         /// </summary>
+        None = 0,
         Business = 1,
         Approval = 2,
         Share = 3,

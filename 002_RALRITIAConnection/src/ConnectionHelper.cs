@@ -6,7 +6,6 @@ using System.IO;
 using System.Net;
 using System.Management;
 
-using IO.Swagger.Model;
 
 using RALRITIA.Common;
 

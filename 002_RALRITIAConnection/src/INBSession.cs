@@ -1,6 +1,5 @@
 #region using
 
-using RALRITIA.Connection.Swagger.Models;
 using System.Collections.Generic;
 
 #endregion
@@ -138,10 +137,10 @@ namespace RALRITIA.Connection
         string UploadLog(UploadLogParameter parameter);
         string UpdateLog(UpdateLogParameter parameter);
         /// <summary>
-        /// Defaults let callers omit scene, scene id and version; BIMScene.NULL marks that no scene
+        /// Defaults let callers omit scene, scene id and version; BIMScene.None marks that no scene
         /// is given.
         /// </summary>
-        string GetURLOfFile(string prjId, string resId, BIMScene scenes = BIMScene.NULL, string scenesId = null, string versionId = null);
+        string GetURLOfFile(string prjId, string resId, BIMScene scenes = BIMScene.None, string scenesId = null, string versionId = null);
         bool HeartBeat();
         FileChecksum GetFileChecksum(string prjId, string resId);
         bool SyncResourceModifyTime(ResourceTimeParameter parameter);

@@ -1,4 +1,3 @@
-using RALRITIA.Connection.Swagger.Models;
 using System;
 
 namespace RALRITIA.Connection

@@ -3,9 +3,6 @@ namespace RALRITIA.Connection
     using FrameworkPatch.Linq;
     using System;
     using System.Collections.Generic;
-    using io.swagger.client;
-    using io.swagger.client.api;
-    using io.swagger.client.model;
     using RALRITIA.Common;
 
     using System.IO;

@@ -124,6 +124,16 @@ namespace RALRITIA.Connection
         }
 
         /// <summary>
+        /// 日志包上传的对象存储地址（server.json 的 NosUploadUrl）
+        /// </summary>
+        public static string NosUploadUrl { get; private set; } = "http://nosup-eastchina1.126.net";
+
+        /// <summary>
+        /// 使用统计的收集地址（server.json 的 AnalyticsUrl）
+        /// </summary>
+        public static string AnalyticsUrl { get; private set; } = "https://www.google-analytics.com/";
+
+        /// <summary>
         /// web server address
         /// </summary>
         public static string ServerAddress
@@ -166,6 +176,10 @@ namespace RALRITIA.Connection
             public JsonServerAddress ServerAddress { get; set; }
 
             public string AppId { get; set; } = null;
+
+            public string NosUploadUrl { get; set; }
+
+            public string AnalyticsUrl { get; set; }
 
             public class JsonServerAddress
             {
@@ -224,6 +238,8 @@ namespace RALRITIA.Connection
                             {"myTest", server.ServerType.myTest}
                         }[_serverConfig.ServerAddress.IsUsed];
                     AppId = _serverConfig.AppId == null ? string.Empty : _serverConfig.AppId;
+                    if (!StringHelper.IsNullOrWhiteSpace(_serverConfig.NosUploadUrl)) NosUploadUrl = _serverConfig.NosUploadUrl;
+                    if (!StringHelper.IsNullOrWhiteSpace(_serverConfig.AnalyticsUrl)) AnalyticsUrl = _serverConfig.AnalyticsUrl;
                     RALRITIA.Common.Logger.Default.Info("Server address is " + _bimurl);
                 }
             }

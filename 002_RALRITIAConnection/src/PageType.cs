@@ -1,4 +1,3 @@
-using RALRITIA.Connection.Swagger.Models;
 
 namespace RALRITIA.Connection
 {

@@ -1,4 +1,3 @@
-using IO.Swagger.Api;
 using IO.Swagger.Client;
 using Newtonsoft.Json;
 using System;

@@ -3,10 +3,8 @@ namespace RALRITIA.Connection
     using System;
     using System.Collections.Generic;
     using FrameworkPatch.Linq;
-    using global::IO.Swagger.Model;
     using Newtonsoft.Json;
     using RALRITIA.Common;
-    using RALRITIA.Common.Utils;
     using RestSharp;
 
     [JsonObject(MemberSerialization.OptOut)]

@@ -4,7 +4,6 @@ using RALRITIA.Common.FileTranse;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
-using RALRITIA.Common.Extensions;
 
 namespace RALRITIA.Connection
 {

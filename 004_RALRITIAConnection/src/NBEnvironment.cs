@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Microsoft.VisualBasic.Devices;
 using RALRITIA.Common;
 using RALRITIA.Common.FileTranse;
-using RALRITIA.Common.Utility;
 using FrameworkPatch.Delegates;
 
 namespace RALRITIA.Connection
@@ -283,7 +282,7 @@ namespace RALRITIA.Connection
 
         private static string GetUrl()
         {
-            return Uri.EscapeUriString("http://nosup-eastchina1.126.net");
+            return Uri.EscapeUriString(NBSessionContext.NosUploadUrl);
         }
 
         private static void CopyDirectory(string sdir, string ddir, DateTime startTime)
