@@ -1,4 +1,4 @@
-namespace RALRITIA.UI.Entity
+namespace DormeLix.Presenter.Entity
 {
     using System.ComponentModel;
     using DormeLix.Presenter.Geometry;
@@ -15,18 +15,29 @@ namespace RALRITIA.UI.Entity
         public const string COL_INDEX = "序号";
         public const string COL_NAME = "图名";
         public const string COL_NUMBER = "图号";
+        public const string COL_ITEM = "子项";
         public const string COL_FRAMESIZE = "图幅";
         public const string COL_FILENAME = "输出文件名";
         public const string COL_STATUS = "打印状态";
 
-        public FrameBlock(Point3D position, double width, double height, Rotation rotation, long id)
+        /// <summary>
+        /// width and height are the drawn size in world units; scale is the drawing scale the
+        /// frame was placed at.
+        /// </summary>
+        public FrameBlock(Point3D position, double width, double height, Rotation rotation, double scale, long id)
         {
             this.Position = position;
             this.Width = width;
             this.Height = height;
             this.Rot = rotation;
+            this.Scale = scale;
             this.ObjectID = id;
         }
+
+        /// <summary>
+        /// The grid's check column binds to this.
+        /// </summary>
+        public bool Selected { get; set; }
 
         [Browsable(false)]
         public Frame Frame { get; set; }
@@ -39,6 +50,12 @@ namespace RALRITIA.UI.Entity
 
         [ReadOnly(true), DisplayName(COL_NUMBER)]
         public string Number { get; set; }
+
+        /// <summary>
+        /// The text of the frame's item region, the {子项} of the file-name pattern.
+        /// </summary>
+        [ReadOnly(true), DisplayName(COL_ITEM)]
+        public string Item { get; set; }
 
         /// <summary>
         /// Reads through Frame, so Frame must be set before this is shown or read.
@@ -71,6 +88,9 @@ namespace RALRITIA.UI.Entity
         public Rotation Rot { get; private set; }
 
         [Browsable(false)]
+        public double Scale { get; private set; }
+
+        [Browsable(false)]
         public long ObjectID { get; private set; }
 
         /// <summary>
@@ -82,13 +102,13 @@ namespace RALRITIA.UI.Entity
         {
             switch (this.Rot)
             {
-                case Rotation.Rotation0:
+                case Rotation.Angle0:
                     return this.Position;
-                case Rotation.Rotation90:
+                case Rotation.Angle90:
                     return new Point3D(this.Position.X - this.Height, this.Position.Y, this.Position.Z);
-                case Rotation.Rotation180:
+                case Rotation.Angle180:
                     return new Point3D(this.Position.X - this.Width, this.Position.Y - this.Height, this.Position.Z);
-                case Rotation.Rotation270:
+                case Rotation.Angle270:
                     return new Point3D(this.Position.X, this.Position.Y - this.Width, this.Position.Z);
                 default:
                     throw new System.ArgumentOutOfRangeException("Invalid rotation");
@@ -103,13 +123,13 @@ namespace RALRITIA.UI.Entity
         {
             switch (this.Rot)
             {
-                case Rotation.Rotation0:
+                case Rotation.Angle0:
                     return new Point3D(this.Position.X + this.Width, this.Position.Y + this.Height, this.Position.Z);
-                case Rotation.Rotation90:
+                case Rotation.Angle90:
                     return new Point3D(this.Position.X, this.Position.Y + this.Width, this.Position.Z);
-                case Rotation.Rotation180:
+                case Rotation.Angle180:
                     return this.Position;
-                case Rotation.Rotation270:
+                case Rotation.Angle270:
                     return new Point3D(this.Position.X + this.Height, this.Position.Y, this.Position.Z);
                 default:
                     throw new System.ArgumentOutOfRangeException("Invalid rotation");

@@ -1,4 +1,4 @@
-namespace RALRITIA.UI.Entity
+namespace DormeLix.Presenter.Entity
 {
     /// <summary>
     /// Each member's numeric value equals its name.

@@ -1,4 +1,4 @@
-namespace RALRITIA.UI.Entity
+namespace DormeLix.Presenter.Entity
 {
     /// <summary>
     /// Each numeric value matches the sheet's A-series number.

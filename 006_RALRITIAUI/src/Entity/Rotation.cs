@@ -1,4 +1,4 @@
-namespace RALRITIA.UI.Entity
+namespace DormeLix.Presenter.Entity
 {
     /// <summary>
     /// Each value counts quarter turns. FrameBlock and TextDataHelper accept only these four
@@ -6,9 +6,9 @@ namespace RALRITIA.UI.Entity
     /// </summary>
     public enum Rotation
     {
-        Rotation0 = 0,
-        Rotation90 = 1,
-        Rotation180 = 2,
-        Rotation270 = 3
+        Angle0 = 0,
+        Angle90 = 1,
+        Angle180 = 2,
+        Angle270 = 3
     }
 }

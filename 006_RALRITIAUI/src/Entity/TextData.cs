@@ -1,4 +1,4 @@
-namespace RALRITIA.UI.Entity
+namespace DormeLix.Presenter.Entity
 {
     using Newtonsoft.Json;
     using DormeLix.Presenter.Geometry;

@@ -1,4 +1,4 @@
-namespace RALRITIA.UI.Entity
+namespace DormeLix.Presenter.Entity
 {
     using System;
     using System.Collections.Generic;
@@ -87,18 +87,18 @@ namespace RALRITIA.UI.Entity
                 Point3D pt = null;
                 switch (rotation)
                 {
-                    case Rotation.Rotation0:
+                    case Rotation.Angle0:
                         pt = text.Position;
                         break;
-                    case Rotation.Rotation90:
+                    case Rotation.Angle90:
                         pt = new Point3D(text.Position.Y, -text.Position.X, text.Position.Z);
                         break;
 
-                    case Rotation.Rotation180:
+                    case Rotation.Angle180:
                         pt = new Point3D(-text.Position.X, -text.Position.Y, text.Position.Z);
                         break;
 
-                    case Rotation.Rotation270:
+                    case Rotation.Angle270:
                         pt = new Point3D(-text.Position.Y, text.Position.X, text.Position.Z);
                         break;
                 }

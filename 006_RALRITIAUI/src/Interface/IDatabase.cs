@@ -1,4 +1,4 @@
-namespace RALRITIA.UI.Interface
+namespace DormeLix.Presenter.Interface
 {
     using System.Collections.Generic;
     using System.Drawing;
@@ -24,7 +24,15 @@ namespace RALRITIA.UI.Interface
 
         IEnumerable<string> GetPlotDevices();
 
-        IEnumerable<FrameBlock> ExtractFrameBlocks(FrameCollection frameCollection);
+        /// <summary>
+        /// Reports each step to progress; an exception thrown by progress aborts the read.
+        /// </summary>
+        IEnumerable<FrameBlock> ExtractFrameBlocks(FrameCollection frameCollection, FrameReadProgress progress);
+
+        /// <summary>
+        /// Inserts a table of the given frames, in the given order, into the drawing.
+        /// </summary>
+        void InsertFrameTable(FrameBlock[] frameBlocks);
 
         IUserInteraction CreateUserInteraction(System.Windows.Forms.Control control);
 

@@ -1,6 +1,6 @@
-namespace RALRITIA.UI.Interface
+namespace DormeLix.Presenter.Interface
 {
-    using RALRITIA.UI.Entity;
+    using DormeLix.Presenter.Entity;
 
     public interface IFrameAnalyzer
     {

@@ -1,13 +1,13 @@
-namespace RALRITIA.UI.Interface
+namespace DormeLix.Presenter.Interface
 {
-    using RALRITIA.UI.Entity;
+    using DormeLix.Presenter.Entity;
     using DormeLix.Presenter.Geometry;
 
     public interface IJigger
     {
         /// <summary>
         /// Returns the drawn rectangle through rect. rect is meaningful only when the status is
-        /// Finish.
+        /// OK.
         /// </summary>
         JiggerStatus DragRectangle(
             Point3D startPt,
@@ -26,7 +26,8 @@ namespace RALRITIA.UI.Interface
 
     public enum JiggerStatus
     {
-        Finish,
+        OK,
+        Ignore,
         Cancel,
         Error
     }

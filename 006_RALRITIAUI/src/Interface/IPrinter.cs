@@ -1,7 +1,7 @@
-namespace RALRITIA.UI.Interface
+namespace DormeLix.Presenter.Interface
 {
     using System.Collections.Generic;
-    using RALRITIA.UI.Entity;
+    using DormeLix.Presenter.Entity;
 
     public interface IPrinter
     {

@@ -1,4 +1,4 @@
-namespace RALRITIA.UI.Interface
+namespace DormeLix.Presenter.Interface
 {
     using System;
 

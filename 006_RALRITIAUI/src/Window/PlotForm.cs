@@ -190,7 +190,7 @@ namespace RALRITIA.UI.Window
             {
                 Name = Resources.loadding,
                 Number = string.Empty,
-                Frame = new Frame(FrameSize.A4, FrameExtent.Win, DirectionMode.H)
+                Frame = new Frame(FrameSize.A4, FrameExtent.Zero, DirectionMode.H)
             };
             _frameBlocks = new List<FrameBlock> { frameBlock };
             SetDataSource(_frameBlocks);
