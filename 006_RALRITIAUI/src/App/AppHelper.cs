@@ -2,7 +2,7 @@ namespace DormeLix.Presenter.App
 {
     using System;
     using System.IO;
-    using System.Reflection;
+    using RALRITIA.Common;
 
     /// <summary>
     ///     插件的标识、版本，以及宿主 CAD 的信息
@@ -29,9 +29,8 @@ namespace DormeLix.Presenter.App
         /// </summary>
         internal static string DataFile(string fileName)
         {
-            var dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "RALRITIA");
-            Directory.CreateDirectory(dir);
-            return Path.Combine(dir, fileName);
+            Directory.CreateDirectory(PathHelper.AppDataPath);
+            return Path.Combine(PathHelper.AppDataPath, fileName);
         }
     }
 
