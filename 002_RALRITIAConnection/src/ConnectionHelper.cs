@@ -235,9 +235,8 @@ namespace RALRITIA.Connection
             if (method == Method.GET || method == Method.HEAD)
             {
                 string strPara = RequestLog.ToStringParameter(parameters);
-                // ToStringParameter returns "null", not an empty string, for no parameters, so the
-                // URL ends with "?null" in that case.
-                reqLog = new RequestLog(NBSessionContext.BIMURL + apiPath + (string.IsNullOrEmpty(strPara) ? "" : "?" + strPara), method, generalHeaders());
+                // ToStringParameter returns "null", not an empty string, for no parameters.
+                reqLog = new RequestLog(NBSessionContext.BIMURL + apiPath + (strPara == "null" ? "" : "?" + strPara), method, generalHeaders());
             }
             else
             {
@@ -306,9 +305,7 @@ namespace RALRITIA.Connection
                     System.Threading.Thread.Sleep(5000);
                 }
 
-                // Always logged as GET whatever the real method, so the log may show the
-                // query-string form for POST calls.
-                RequestLog reqLog2 = NBSessionHelper.createRequestLog(apiPath, Method.GET, parameters);
+                RequestLog reqLog2 = NBSessionHelper.createRequestLog(apiPath, method, parameters);
                 reqLog2.Write();
                 IRestResponse response2 = NBSessionHelper.CreateSyncTask(apiPath, method, parameters, true) as IRestResponse;
 
@@ -366,7 +363,7 @@ namespace RALRITIA.Connection
                     System.Threading.Thread.Sleep(5000);
                 }
 
-                RequestLog reqLog2 = NBSessionHelper.createRequestLog(apiPath, Method.GET, parameters);
+                RequestLog reqLog2 = NBSessionHelper.createRequestLog(apiPath, method, parameters);
                 reqLog2.Write();
                 IRestResponse response2 = NBSessionHelper.CreateSyncTask(apiPath, method, parameters, true) as IRestResponse;
 
@@ -415,7 +412,7 @@ namespace RALRITIA.Connection
                     System.Threading.Thread.Sleep(5000);
                 }
 
-                RequestLog reqLog2 = NBSessionHelper.createRequestLog(apiPath, Method.GET, parameters);
+                RequestLog reqLog2 = NBSessionHelper.createRequestLog(apiPath, method, parameters);
                 reqLog2.Write();
                 IRestResponse response2 = NBSessionHelper.CreateSyncTask(apiPath, method, parameters, true) as IRestResponse;
 

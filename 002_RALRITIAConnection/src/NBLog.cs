@@ -211,8 +211,7 @@ namespace RALRITIA.Connection
         public override void Write()
         {
             Logger logger = Logger.GetLogger("Session");
-            // This format uses "\r" alone before headers, unlike "\r\n" in Content.
-            logger.DebugFormat("[{0}] <Hash:{1}> StatusCode: {2}, ping: {3}\rheaders: {4}\r\nbody: {5}", this.Tag, this.reqLog.GetHashCode(), this.response.StatusCode, this.ping.ToString("D"), getHeaderString(this.response.Headers), getBodyString(this.response));
+            logger.DebugFormat("[{0}] <Hash:{1}> StatusCode: {2}, ping: {3}\r\nheaders: {4}\r\nbody: {5}", this.Tag, this.reqLog.GetHashCode(), this.response.StatusCode, this.ping.ToString("D"), getHeaderString(this.response.Headers), getBodyString(this.response));
         }
     }
 
