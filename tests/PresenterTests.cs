@@ -16,7 +16,8 @@ namespace RALRITIA.Tests
 {
     /// <summary>
     /// Moves the plug-in's data files (frames, settings) aside for the tests and puts them back after.
-    /// Tests that read or write NBSettings or FrameCollection belong to this collection.
+    /// Tests that read or write NBSettings or FrameCollection belong to this collection, which runs alone
+    /// (other tests zip or write the same folder).
     /// </summary>
     public class PresenterDataFixture : IDisposable
     {
@@ -46,7 +47,7 @@ namespace RALRITIA.Tests
         }
     }
 
-    [CollectionDefinition("PresenterData")]
+    [CollectionDefinition("PresenterData", DisableParallelization = true)]
     public class PresenterDataCollection : ICollectionFixture<PresenterDataFixture> { }
 
     [Collection("PresenterData")]
