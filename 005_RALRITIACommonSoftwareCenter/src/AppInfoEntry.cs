@@ -67,8 +67,8 @@ namespace RALRITIA.Common.SoftwareCenter
 
         public bool NeedUpdate(Version version)
         {
-            Version v1 = new Version(RemoteVersion.Major, RemoteVersion.Minor, RemoteVersion.Build);
-            Version local = new Version(version.Major, version.Minor, version.Build);
+            Version v1 = new Version(RemoteVersion.Major, RemoteVersion.Minor, Math.Max(RemoteVersion.Build, 0));
+            Version local = new Version(version.Major, version.Minor, Math.Max(version.Build, 0));
             return local < v1;
         }
 

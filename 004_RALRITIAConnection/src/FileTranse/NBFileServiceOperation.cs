@@ -36,7 +36,7 @@ namespace RALRITIA.Connection.FileTranse
         }
     }
 
-    public class NosHttpDownloadFile : DownloadFileBase
+    public class NosHttpDownloadFile : DownloadFileBase, ITransfer
     {
         private static string _enabledGzip = string.Empty;
         /// <summary>
