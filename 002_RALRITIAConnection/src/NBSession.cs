@@ -47,7 +47,7 @@ namespace RALRITIA.Connection
         private const string _GetUserAPI = "user";
         private const string _CheckVersionAPI = "version";
         private const string _GetEnterpriseInfoAPI = "enterprise/info";
-        private const string _GetProjectInfoAPI = "prject/info";
+        private const string _GetProjectInfoAPI = "project/info";
         private const string _ProjectMemberAllAPI = "project/member/all";
         private const string _LogoutAPI = "user/logout";
         private const string _NOSLogTokenAPI = "logfile/single-token";
@@ -772,6 +772,7 @@ namespace RALRITIA.Connection
             // throws on a duplicate key, so the model must not also serialize a property named
             // "resIds".
             paras.Add("resIds", parameter.resIdsToString());
+            if (parameter.targetResNames != null) paras.Add("targetResNames", JsonConvert.SerializeObject(parameter.targetResNames));
             string API = NBSession.API.MoveResourceAPI.ToString();
 
             RequestLog reqLog = NBSessionHelper.createRequestLog(API, Method.POST, paras);
@@ -1582,7 +1583,7 @@ namespace RALRITIA.Connection
             var response = NBSessionHelper.CreateSyncTask(API, Method.GET, paras) as IRestResponse;
             new ResponseLog(reqLog, response).Write();
 
-            return NBSessionHelper.getResult<List<EnterpriseInfoNRole>>(response, API, Method.POST, paras);
+            return NBSessionHelper.getResult<List<EnterpriseInfoNRole>>(response, API, Method.GET, paras);
         }
 
         /// <summary>
@@ -1612,7 +1613,7 @@ namespace RALRITIA.Connection
             var response = NBSessionHelper.CreateSyncTask(API, Method.GET, paras) as IRestResponse;
             new ResponseLog(reqLog, response).Write();
 
-            return NBSessionHelper.getResult<List<UserInfoTiny>>(response, API, Method.POST, paras);
+            return NBSessionHelper.getResult<List<UserInfoTiny>>(response, API, Method.GET, paras);
         }
 
         public List<BatchInfoDTO> GetAprrovalBatches(string prjId, string prsId)

@@ -296,7 +296,7 @@ namespace RALRITIA.Connection
         /// 目标资源的名字，要求顺序与resIds对齐，为空时代表用resIds里的名字
         /// 可选参数
         /// </summary>
-        [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
+        [JsonIgnore] // 同 resIds，JsonString转换交由底层处理
         public IList<string> targetResNames { get; set; }
     }
 
