@@ -1773,8 +1773,7 @@ namespace RALRITIA.Connection
             var response = NBSessionHelper.CreateSyncTask(api, Method.POST, parameter) as IRestResponse;
             new ResponseLog(reqLog, response).Write();
 
-            SignatureDto result = NBSessionHelper.getResult<SignatureDto>(response, api, Method.GET, parameter);
-            result = result ?? null;
+            SignatureDto result = NBSessionHelper.getResult<SignatureDto>(response, api, Method.POST, parameter);
 
             return result;
         }
