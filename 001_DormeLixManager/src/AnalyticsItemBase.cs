@@ -92,7 +92,7 @@ namespace DormeLixManager
                     // A fresh random number per request makes each request URL differ.
                     postData.Add("z", _random.Next().ToString(CultureInfo.InvariantCulture));
                 }
-                string baseUrl = @"https://www.google-analytics.com/";
+                string baseUrl = NBSessionContext.AnalyticsUrl;
                 ApiCall apiCall = new ApiCall(baseUrl);
                 apiCall.CallApi("collect", Method.GET, postData, new Dictionary<string, string>(),
                     "application/x-www-form-urlencoded");

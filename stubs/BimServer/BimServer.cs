@@ -64,9 +64,10 @@ namespace Stubs
         public int Port { get; private set; }
         public string BaseUrl { get { return "http://127.0.0.1:" + Port; } }
 
-        public BimServer(string seedFile)
+        public BimServer(string seedFile, string hitsFile = null)
         {
             State = JObject.Parse(File.ReadAllText(seedFile));
+            HitsFile = hitsFile ?? Path.Combine(Path.GetDirectoryName(Path.GetFullPath(seedFile)), "analytics-hits.jsonl");
             foreach (var m in GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
                 if (m.IsDefined(typeof(RoutesAttribute), false)) m.Invoke(this, null);
         }
