@@ -64,7 +64,7 @@ namespace RALRITIA.UI.Analytics
         public readonly int Value;
 
 
-        public EventAnalyticsItem(string category, string action, string label, int value = 0)
+        public EventAnalyticsItem(string category, string action, string label = null, int value = 0)
         {
             Category = category;
             Action = action;

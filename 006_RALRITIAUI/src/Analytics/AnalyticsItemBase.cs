@@ -121,7 +121,7 @@ namespace RALRITIA.UI.Analytics
                     dict.Add("z", _random.Next().ToString(CultureInfo.InvariantCulture));
                 }
 
-                var api = new ApiCall("https://www.google-analytics.com/");
+                var api = new ApiCall(NBSessionContext.AnalyticsUrl);
                 api.CallApi(
                     "collect", Method.GET, dict, new Dictionary<string, string>(),
                     "application/x-www-form-urlencoded");
