@@ -30,5 +30,25 @@ namespace RALRITIA.Common
         {
             return new DateTime(_epoch.AddMilliseconds(ts).AddHours(8).Ticks, DateTimeKind.Unspecified);
         }
+
+        /// <summary>
+        /// 在控件的界面线程上异步执行；控件已关闭（句柄不存在或已释放）时不执行。
+        /// </summary>
+        public static void SafeBeginInvoke(System.Windows.Forms.Control control, Action action)
+        {
+            try
+            {
+                if (control != null && !control.IsDisposed && control.IsHandleCreated)
+                {
+                    control.BeginInvoke(action);
+                }
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+            catch (InvalidOperationException)
+            {
+            }
+        }
     }
 }
