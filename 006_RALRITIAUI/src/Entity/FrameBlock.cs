@@ -35,9 +35,9 @@ namespace DormeLix.Presenter.Entity
         }
 
         /// <summary>
-        /// The grid's check column binds to this.
+        /// The grid's check column binds to this; the plot list starts with every frame ticked.
         /// </summary>
-        public bool Selected { get; set; }
+        public bool Selected { get; set; } = true;
 
         [Browsable(false)]
         public Frame Frame { get; set; }

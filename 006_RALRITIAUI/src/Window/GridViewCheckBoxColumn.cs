@@ -5,11 +5,13 @@ namespace RALRITIA.UI.Window
 {
     /// <summary>
     /// 勾选列：单元格是勾选框，列头也画一个勾选框（全选）。
+    /// 勾选由窗口的单击处理改数据，单元格自身不切换（只读）。
     /// </summary>
     public class GridViewCheckBoxColumn : DataGridViewCheckBoxColumn
     {
         public GridViewCheckBoxColumn()
         {
+            ReadOnly = true;
             HeaderCell = new DatagridViewCheckBoxHeaderCell();
         }
     }

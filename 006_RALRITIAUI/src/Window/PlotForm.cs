@@ -22,7 +22,7 @@ using DormeLix.Presenter.Pdf;
 
 namespace RALRITIA.UI.Window
 {
-    public class PlotForm : ToolFormBase
+    public partial class PlotForm : ToolFormBase
     {
         /// <summary>
         /// Key of the frame's extended data holding a user-edited file name. AssignFileNameAndIndex
@@ -105,6 +105,7 @@ namespace RALRITIA.UI.Window
             };
             colSelected.HeaderText = string.Empty;
             DatagridViewCheckBoxHeaderCell cell = colSelected.HeaderCell as DatagridViewCheckBoxHeaderCell;
+            cell.OnCheckBoxClicked += PlotForm_OnCheckBoxClicked;
             
             //Header row is Checkbox
             dataGridView_paper.Columns.Add(colSelected);
@@ -175,6 +176,7 @@ namespace RALRITIA.UI.Window
 
         private void PlotForm_OnCheckBoxClicked(int columnIndex, bool state)
         {
+            _selectAll = state;
             _frameBlocks.ForEach(p =>
             {
                 p.Selected = state;
@@ -211,6 +213,12 @@ namespace RALRITIA.UI.Window
             {
                 if (!string.IsNullOrEmpty(col.DataPropertyName))
                 {
+                    // Columns are looked up by property name; Mono names generated columns by DisplayName.
+                    if (col.Name != col.DataPropertyName)
+                    {
+                        col.HeaderText = col.Name;
+                        col.Name = col.DataPropertyName;
+                    }
                     col.SortMode = DataGridViewColumnSortMode.Programmatic;
                     if (NBSettings.Instance.PlotListSortColumn != null &&
                         col.Name == NBSettings.Instance.PlotListSortColumn.Name)
@@ -596,9 +604,10 @@ namespace RALRITIA.UI.Window
             
             try
             {
-                // Creates any missing parent folders; an existing folder is accepted. Failure
-                // aborts the print.
+                // Creates any missing parent folders; an existing folder is accepted. The chosen
+                // folder is created too, as a merged PDF goes there. Failure aborts the print.
                 FileSystem.CreateDirectory(outDir);
+                FileSystem.CreateDirectory(orgOutDir);
             }
             catch (Exception e)
             {
@@ -1028,7 +1037,8 @@ namespace RALRITIA.UI.Window
 
         private void SetDataSource(object dataSource)
         {
-            dataGridView_paper.DataSource = dataSource;
+            // Wrapped in a BindingList: Mono keeps the cells of a plain List read-only.
+            dataGridView_paper.DataSource = new BindingList<FrameBlock>((List<FrameBlock>)dataSource);
             dataGridView_paper.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
 
         }
