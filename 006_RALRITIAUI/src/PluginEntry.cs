@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Windows.Forms;
 using DormeLix.Presenter.Interface;
@@ -29,11 +30,12 @@ namespace RALRITIA.UI
         }
 
         /// <summary>
-        /// 在界面线程上调用：读取插件目录下的 server.json，记下界面线程，启动统计心跳。
+        /// 在界面线程上调用：读取插件目录（原位置，不是影子副本）下的 server.json，记下界面线程，启动统计心跳。
         /// </summary>
         public void Initialize()
         {
-            NBSessionContext.SetServerConfig(Path.Combine(Path.GetDirectoryName(typeof(PluginEntry).Assembly.Location), "server.json"));
+            var folder = Path.GetDirectoryName(new Uri(typeof(PluginEntry).Assembly.CodeBase).LocalPath);
+            NBSessionContext.SetServerConfig(Path.Combine(folder, "server.json"));
             AsyncManager.Instance.OnAppStarted();
             AnalyticsHeartbeat.Instance.Start();
         }
