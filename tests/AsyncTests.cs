@@ -103,8 +103,8 @@ namespace RALRITIA.Tests
             Thread.Sleep(100);
             Assert.Equal(1, passive);
             waiting.RunNow();
-            Assert.True(WaitFor(() => passive == 2));
-            Assert.Equal(2L, waiting.Count);
+            Assert.True(WaitFor(() => waiting.Count == 2L));
+            Assert.Equal(2, passive);
             Assert.True(waiting.LastElapsed <= waiting.MaxElapsed);
             waiting.NotifyStop();
             Assert.True(WaitFor(() => !waiting.Alive));
