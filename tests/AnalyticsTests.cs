@@ -2,29 +2,98 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
+using CadHost;
 using DormeLix.Presenter.App;
 using Newtonsoft.Json.Linq;
 using RALRITIA.Connection;
 using RALRITIA.UI.Analytics;
+using RALRITIA.UI.Window;
 using Xunit;
 
 namespace RALRITIA.Tests
 {
-    /// <summary>Usage analytics (P10, D1): the hits as the web-service stand-in records them in its hits file.</summary>
+    /// <summary>
+    /// Usage analytics (P10, D1): the hits as the web-service stand-in records them in its hits file. The
+    /// plug-in's data files are moved aside while its windows are open (PresenterDataFixture).
+    /// </summary>
     [Collection("BimServer")]
-    public class AnalyticsTests
+    public class AnalyticsTests : IClassFixture<PresenterDataFixture>
     {
         private readonly BimServerFixture f;
 
-        public AnalyticsTests(BimServerFixture fixture)
+        public AnalyticsTests(BimServerFixture fixture, PresenterDataFixture data)
         {
             f = fixture;
         }
 
-        /// <summary>The recorded hits that match, read from the stand-in's hits file.</summary>
+        /// <summary>The hits recorded so far (whole lines only: the stand-in may be writing one), oldest first.</summary>
+        JObject[] Recorded()
+        {
+            var lines = File.ReadAllText(f.Server.HitsFile).Split('\n');
+            return lines.Take(lines.Length - 1).Select(JObject.Parse).ToArray();
+        }
+
         JObject[] Hits(Func<JObject, bool> match)
         {
-            return File.ReadAllLines(f.Server.HitsFile).Select(JObject.Parse).Where(match).ToArray();
+            return Recorded().Where(match).ToArray();
+        }
+
+        /// <summary>Waits (bounded) for a hit after the first `skip` ones: the windows send theirs in the background.</summary>
+        bool WaitForHit(int skip, Func<JObject, bool> match)
+        {
+            for (int i = 0; i < 500 && !Recorded().Skip(skip).Any(match); i++) System.Threading.Thread.Sleep(20);
+            return Recorded().Skip(skip).Any(match);
+        }
+
+        [Fact]
+        public void P10_TheWindowsAndTheHeartbeatSendTheirHitsWithTheCommonFields()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "p10-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var drawing = Path.Combine(dir, "sample.json");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CadHost", "sample.json"), drawing);
+            var blocked = Path.Combine(dir, "blocked"); // a file where the output folder's parent should be
+            File.WriteAllText(blocked, "");
+            var cad = CadSystem.Open(drawing);
+            int before = Recorded().Length;
+            try
+            {
+                var plugin = Ui.Run(() => cad.LoadPlugin());
+                var plot = Ui.Run(() => (PlotForm)plugin.BatchPrint());
+                Ui.WaitFor(() => !Ui.Field<bool>(plot, "_loadding"), "the frames");
+                var click = Ui.Post(() => Ui.Field<Button>(plot, "button_setFilename").PerformClick());
+                Ui.WaitFor(() => Ui.Open<PrintSettingForm>() != null, "the print settings window");
+                Ui.Run(() => Ui.Field<Button>(Ui.Open<PrintSettingForm>(), "button_cancel").PerformClick());
+                Ui.Done(click);
+
+                Ui.Run(() => Ui.Field<TextBox>(plot, "textBox_outDir").Text = Path.Combine(blocked, "out"));
+                click = Ui.Post(() => Ui.Field<Button>(plot, "button_print").PerformClick());
+                Ui.WaitFor(() => Application.OpenForms.Cast<Form>().Any(w => !(w is ToolFormBase)), "the invalid-folder message");
+                Ui.Run(() => Application.OpenForms.Cast<Form>().First(w => !(w is ToolFormBase)).Close());
+                Ui.Done(click);
+                Ui.Run(() => plot.Close());
+                var smart = Ui.Run(() => plugin.SmartInsertFrame());
+                Ui.Run(() => smart.Close()); // queued after the detection the window starts on loading
+
+                var host = cad.Drawing.Host;
+                Func<JObject, bool> common = h => (string)h["an"] == "RALRITIA" && (string)h["aid"] == AppHelper.AppId
+                    && (string)h["av"] == AppHelper.AppVersion.ToString() && (string)h["cid"] == NBSessionContext.MacAddress
+                    && (string)h["cd1"] == host.AcadVersion && (string)h["cd2"] == host.AcadBit && (string)h["cd3"] == host.SystemVersion;
+                Assert.True(WaitForHit(0, h => (string)h["ec"] == "会话管理" && (string)h["ea"] == "心跳" && common(h)), "heartbeat");
+                foreach (var screen in new[] { "批量打印", "打印设置", "智能识图" })
+                {
+                    Assert.True(WaitForHit(before, h => (string)h["t"] == "screenview" && (string)h["cd"] == screen && common(h)), screen);
+                    Assert.True(WaitForHit(before, h => (string)h["t"] == "event" && (string)h["ec"] == screen && (string)h["ea"] == "打开" && common(h)), screen);
+                }
+                Assert.True(WaitForHit(before, h => (string)h["t"] == "exception" && common(h) && (string)h["exf"] == "0"
+                    && ((string)h["exd"]).StartsWith("System.IO.IOException: ") && ((string)h["exd"]).Length == 150
+                    && ((string)h["exd"]).Contains(">  at ") && ((string)h["exd"]).IndexOfAny(new[] { '\r', '\n' }) < 0));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
         }
 
         [Fact]
