@@ -57,6 +57,16 @@ namespace RALRITIA.UI
         }
 
         /// <summary>
+        /// 插入图幅：拖放、框选由宿主的 IJigger、IDatabase 完成，出错信息显示在宿主的命令行。
+        /// </summary>
+        public Form InsertFrame()
+        {
+            var form = new SelectFrameForm(_database, _jigger) { Displayer = _displayer };
+            form.Show();
+            return form;
+        }
+
+        /// <summary>
         /// 智能识图：识别结果由宿主的 ISmartFrame 给出。
         /// </summary>
         public Form SmartInsertFrame()

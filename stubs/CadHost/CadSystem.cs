@@ -1,6 +1,6 @@
 // CadHost: a plain stand-in of the CAD system (not the real CAD, not rebuilt).
-// It implements the host interfaces the plug-in calls over the drawing it holds; the pick and drag
-// parts (ScreenToWCS, DragRectangle, SelectWindow, SmartInsertFrame) come with the insert-frame issue.
+// It implements the host interfaces the plug-in calls over the drawing it holds; where the CAD takes
+// a mouse drag or pick it asks for the point(s) in an InputBox.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -77,9 +77,12 @@ namespace CadHost
 
         #region IDatabase
 
+        /// <summary>
+        /// The view shows the drawing at one unit per pixel, its origin at the screen's left-bottom corner.
+        /// </summary>
         public Point3D ScreenToWCS(Point pt)
         {
-            throw new NotImplementedException("ScreenToWCS: insert-frame issue");
+            return new Point3D(pt.X, Screen.PrimaryScreen.Bounds.Height - pt.Y, 0);
         }
 
         public IEnumerable<TextData> SelectTexts(Point3D leftBottom, Point3D rightTop)
@@ -190,21 +193,86 @@ namespace CadHost
 
         #endregion
 
-        #region IJigger, ISmartFrame (insert-frame issue)
+        #region IJigger, ISmartFrame
 
+        /// <summary>
+        /// Asks for the insertion point (the frame's own left-bottom; startPt is offered) and inserts a
+        /// frame block of the frame at rotation and scale; rect is its extent. Cancel is the user's Esc.
+        /// </summary>
         public JiggerStatus DragRectangle(Point3D startPt, double width, double height, Rotation rotation, double scale, Frame frame, out Rectangle rect)
         {
-            throw new NotImplementedException("DragRectangle: insert-frame issue");
+            rect = null;
+            var p = InputBox.AskPoint(string.Format("指定图幅 {0} 的插入点（1:{1}，旋转 {2}°）：", frame.DisplayName, scale, (int)rotation * 90), startPt);
+            if (p == null)
+                return JiggerStatus.Cancel;
+            var r = new FrameRef { Id = Drawing.NextId(), FrameId = frame.Id, Position = p, Rotation = rotation, Scale = scale };
+            Drawing.Frames.Add(r);
+            var block = new FrameBlock(p, width, height, rotation, scale, r.Id);
+            rect = new Rectangle { LeftBottom = block.LeftBottom(), RightTop = block.RightTop() };
+            Console("已插入图幅 {0}：{1} - {2}", frame.DisplayName, rect.LeftBottom, rect.RightTop);
+            return JiggerStatus.OK;
         }
 
+        /// <summary>
+        /// Asks for two corners; false when either is cancelled.
+        /// </summary>
         public bool SelectWindow(out Rectangle rect)
         {
-            throw new NotImplementedException("SelectWindow: insert-frame issue");
+            rect = null;
+            var a = InputBox.AskPoint("指定第一个角点：", null);
+            var b = a == null ? null : InputBox.AskPoint("指定对角点：", a);
+            if (b == null)
+                return false;
+            rect = new Rectangle { LeftBottom = new Point3D(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), 0), RightTop = new Point3D(Math.Max(a.X, b.X), Math.Max(a.Y, b.Y), 0) };
+            return true;
         }
 
+        /// <summary>
+        /// Each plain rectangle whose sides are a frame's paper size (at 0° or turned 90°) times a whole
+        /// scale becomes a frame block of that frame; the smallest scale wins, then 0°, then the
+        /// collection's order. Returns the count per frame id.
+        /// </summary>
         public SortedList<decimal, int> SmartInsertFrame(FrameReadProgress progress)
         {
-            throw new NotImplementedException("SmartInsertFrame: insert-frame issue");
+            var counts = new SortedList<decimal, int>();
+            var rects = Drawing.Rectangles.ToList();
+            for (int i = 0; i < rects.Count; i++)
+            {
+                progress?.Invoke(new FrameReadProgressEventArgs { CurrentIndex = i, Totle = rects.Count, ReadedCount = counts.Values.Sum() });
+                var r = rects[i];
+                double x = Math.Min(r.LeftBottom.X, r.RightTop.X), y = Math.Min(r.LeftBottom.Y, r.RightTop.Y);
+                double w = Math.Abs(r.RightTop.X - r.LeftBottom.X), h = Math.Abs(r.RightTop.Y - r.LeftBottom.Y);
+                Frame found = null;
+                bool turned = false;
+                double scale = 0;
+                foreach (bool turn in new[] { false, true })
+                    foreach (var f in FrameCollection.Instance)
+                    {
+                        double fw = turn ? f.Measurement.Height : f.Measurement.Width, fh = turn ? f.Measurement.Width : f.Measurement.Height;
+                        double s = Math.Round(w / fw);
+                        if (s >= 1 && Math.Abs(w - fw * s) <= 0.01 * s && Math.Abs(h - fh * s) <= 0.01 * s && (found == null || s < scale))
+                        {
+                            found = f;
+                            turned = turn;
+                            scale = s;
+                        }
+                    }
+                if (found == null)
+                    continue;
+                Drawing.Rectangles.Remove(r);
+                Drawing.Frames.Add(new FrameRef
+                {
+                    Id = Drawing.NextId(),
+                    FrameId = found.Id,
+                    Position = turned ? new Point3D(x + found.Measurement.Height * scale, y, 0) : new Point3D(x, y, 0),
+                    Rotation = turned ? Rotation.Angle90 : Rotation.Angle0,
+                    Scale = scale
+                });
+                counts[found.Id] = counts.TryGetValue(found.Id, out int n) ? n + 1 : 1;
+            }
+            progress?.Invoke(new FrameReadProgressEventArgs { CurrentIndex = rects.Count, Totle = rects.Count, ReadedCount = counts.Values.Sum() });
+            Console("智能识图：{0}个矩形识别为图框", counts.Values.Sum());
+            return counts;
         }
 
         #endregion

@@ -321,6 +321,7 @@ namespace RALRITIA.UI.Window
                 // the close.
                 NBSettings.Instance.PaperScale = (int)numericUpDown_scale.Value;
                 NBSettings.Instance.LastFrameRotation = (Rotation)comboBox_degree.SelectedIndex;
+                NBSettings.Instance.Save();
             }
             catch (Exception exp)
             {
