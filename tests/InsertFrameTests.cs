@@ -52,12 +52,10 @@ namespace RALRITIA.Tests
 
         SelectFrameForm OpenInsert() => Ui.Run(() => (SelectFrameForm)_cad.LoadPlugin().InsertFrame());
 
-        static List<string> Items(SelectFrameForm f) => Ui.Field<ListBox>(f, "listBox_frames").Items.Cast<Frame>().Select(x => x.DisplayName).ToList();
-
-        static List<string> Listed(SelectFrameForm f) => Ui.Run(() => Items(f));
+        static List<string> Listed(SelectFrameForm f) => Ui.Run(() => Ui.Field<ListBox>(f, "listBox_frames").Items.Cast<Frame>().Select(x => x.DisplayName).ToList());
 
         /// <summary>Chooses the frame, scale and rotation and clicks 确认; the placing loop then waits for the host's input box.</summary>
-        static void Place(SelectFrameForm f, string frame, int scale, int degree)
+        static IAsyncResult Place(SelectFrameForm f, string frame, int scale, int degree)
         {
             Ui.Run(() =>
             {
@@ -66,7 +64,7 @@ namespace RALRITIA.Tests
                 Ui.Field<NumericUpDown>(f, "numericUpDown_scale").Value = scale;
                 Ui.Field<ComboBox>(f, "comboBox_degree").SelectedItem = degree;
             });
-            Ui.Post(() => Ui.Field<Button>(f, "button_OK").PerformClick());
+            return Ui.Post(() => Ui.Field<Button>(f, "button_OK").PerformClick());
         }
 
         static T WaitOpen<T>() where T : Form
@@ -87,7 +85,7 @@ namespace RALRITIA.Tests
             Ui.WaitFor(() => box.IsDisposed, "the input box to close");
         }
 
-        static void Click(Form f, string button) => Ui.Post(() => Ui.Field<Button>(f, button).PerformClick());
+        static IAsyncResult Click(Form f, string button) => Ui.Post(() => Ui.Field<Button>(f, button).PerformClick());
 
         static string Text(Form f, string box) => Ui.Run(() => Ui.Field<TextBox>(f, box).Text);
 
@@ -115,26 +113,27 @@ namespace RALRITIA.Tests
         {
             NBSettings.Instance.PopupSelectRegionForm = false;
             var form = OpenInsert();
-            Ui.Post(() => Ui.Raise(Ui.Field<Label>(form, "label_newFrame"), "OnClick", EventArgs.Empty));
+            var open = Ui.Post(() => Ui.Raise(Ui.Field<Label>(form, "label_newFrame"), "OnClick", EventArgs.Empty));
             var add = WaitOpen<AddCustomFrameForm>();
-            Click(add, "button_ok");
-            Ui.WaitFor(() => _cad.Messages.Contains("请输入图幅名称。"), "the missing-name message");
+            Ui.Run(() => Ui.Field<Button>(add, "button_ok").PerformClick());
+            Assert.Contains("请输入图幅名称。", _cad.Messages);
             Ui.Run(() =>
             {
                 Ui.Field<TextBox>(add, "textBox_name").Text = "详图框";
                 Ui.Field<NumericUpDown>(add, "numericUpDown_width").Value = 500;
                 Ui.Field<NumericUpDown>(add, "numericUpDown_height").Value = 300;
             });
-            Click(add, "button_ok");
-            Ui.WaitFor(() => Ui.Open<AddCustomFrameForm>() == null, "the new-frame window to close");
+            Ui.Run(() => Ui.Field<Button>(add, "button_ok").PerformClick());
+            Ui.Done(open);
             Assert.Equal("详图框 500×300", Listed(form).Last());
             var custom = ReadFrames().Single(f => !f.IsStandard);
 
-            Place(form, "详图框 500×300", 100, 90);
+            var click = Place(form, "详图框 500×300", 100, 90);
             Answer("1000,2000");
             Answer("1000,60000");
             Answer(null);
-            Ui.WaitFor(() => form.Visible, "the insert window back");
+            Ui.Done(click);
+            Assert.True(Ui.Run(() => form.Visible));
 
             var placed = _cad.Drawing.Frames;
             Assert.Equal(new[] { 1000.0, 1000.0 }, placed.Select(r => r.Position.X));
@@ -181,10 +180,11 @@ namespace RALRITIA.Tests
                 var list = Ui.Field<ListBox>(form, "listBox_frames");
                 list.SelectedItem = list.Items.Cast<Frame>().Single(x => x.DisplayName == A3);
             });
-            Ui.Post(() => Ui.Field<ToolStripMenuItem>(form, "删除图幅ToolStripMenuItem").PerformClick());
+            var delete = Ui.Post(() => Ui.Field<ToolStripMenuItem>(form, "删除图幅ToolStripMenuItem").PerformClick());
             Ui.WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => f.Text == "询问"), "the question");
             Ui.Run(() => Application.OpenForms.Cast<Form>().First(f => f.Text == "询问").Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick());
-            Ui.WaitFor(() => !Items(form).Contains(A3), "A3 to go");
+            Ui.Done(delete);
+            Assert.DoesNotContain(A3, Listed(form));
             Assert.DoesNotContain(ReadFrames(), f => f.DisplayName == A3);
 
             // 四舍五入 instead of the standard lengths: A2+3/4 is 594 × 7/4 = 1039.5 long.
@@ -202,10 +202,10 @@ namespace RALRITIA.Tests
             var form = OpenInsert();
             foreach (var degree in new[] { 0, 90, 180, 270 })
             {
-                Place(form, A3, 2, degree);
+                var click = Place(form, A3, 2, degree);
                 Answer("0,0");
                 Answer(null);
-                Ui.WaitFor(() => form.Visible, "the insert window back");
+                Ui.Done(click);
             }
             Assert.Equal(new[] { Rotation.Angle0, Rotation.Angle90, Rotation.Angle180, Rotation.Angle270 }, _cad.Drawing.Frames.Select(r => r.Rotation).ToArray());
             Assert.Contains("已插入图幅 " + A3 + "：(0,-840,0) - (594,0,0)", _cad.Messages);
@@ -240,23 +240,23 @@ namespace RALRITIA.Tests
             TitleBlock(0, 0, Rotation.Angle90, 100, "一层平面图", "建施-01");
 
             var form = OpenInsert();
-            Place(form, A3, 100, 90);
+            var click = Place(form, A3, 100, 90);
             Answer("0,0");
             var region = WaitOpen<SelectRegionForm>();
             Assert.Equal("", Text(region, "textBox_name"));
-            Click(region, "button_name");
+            var pick = Click(region, "button_name");
             Answer("-2000,30000");
             Answer("-500,36000");
-            Ui.WaitFor(() => region.Visible, "the region window back");
-            Click(region, "button_size");
+            Ui.Done(pick);
+            pick = Click(region, "button_size");
             Answer("-2000,41500");
             Answer("-500,36000");
-            Ui.WaitFor(() => region.Visible, "the region window back");
+            Ui.Done(pick);
             Assert.Equal("一层平面图", Text(region, "textBox_name"));
             Assert.Equal("建施-01", Text(region, "textBox_size"));
             Click(region, "button_ok");
             Answer(null);
-            Ui.WaitFor(() => form.Visible, "the insert window back");
+            Ui.Done(click);
 
             var saved = ReadFrames().Single(f => f.Id == 301);
             Assert.NotNull(saved.RelTitleRect);
@@ -280,14 +280,14 @@ namespace RALRITIA.Tests
 
             var form = OpenInsert();
             // A frame with both regions places without asking.
-            Place(form, "A4横 297×210", 1, 0);
+            var click = Place(form, "A4横 297×210", 1, 0);
             Answer("0,1000");
             Answer(null);
-            Ui.WaitFor(() => form.Visible, "the insert window back");
+            Ui.Done(click);
 
             // A3 lacks its number region: the window opens with the title it already reads; 取消 stops it
             // for the rest of this placing only.
-            Place(form, A3, 1, 0);
+            click = Place(form, A3, 1, 0);
             Answer("0,0");
             var region = WaitOpen<SelectRegionForm>();
             Assert.Equal("一层平面图", Text(region, "textBox_name"));
@@ -295,8 +295,8 @@ namespace RALRITIA.Tests
             Click(region, "button_cancel");
             Answer("0,2000");
             Answer(null);
-            Ui.WaitFor(() => form.Visible, "the insert window back");
-            Place(form, A3, 1, 0);
+            Ui.Done(click);
+            click = Place(form, A3, 1, 0);
             Answer("0,4000");
             region = WaitOpen<SelectRegionForm>();
 
@@ -305,14 +305,14 @@ namespace RALRITIA.Tests
             Click(region, "button_cancel");
             Answer("0,6000");
             Answer(null);
-            Ui.WaitFor(() => form.Visible, "the insert window back");
+            Ui.Done(click);
             Assert.False(NBSettings.Read().PopupSelectRegionForm);
             Ui.Run(() => form.Close());
             form = OpenInsert();
-            Place(form, A3, 1, 0);
+            click = Place(form, A3, 1, 0);
             Answer("0,8000");
             Answer(null);
-            Ui.WaitFor(() => form.Visible, "the insert window back");
+            Ui.Done(click);
             Assert.Equal(6, _cad.Drawing.Frames.Count);
         }
 
@@ -325,8 +325,7 @@ namespace RALRITIA.Tests
             Ui.WaitFor(() => Ui.Field<Button>(form, "btnOk").Enabled, "the result");
             Assert.Equal("识别完成：A1横 841×594：1个，A3横 420×297：2个", Ui.Run(() => label.Text));
             Assert.Single(_cad.Drawing.Rectangles); // the title block is no frame
-            Click(form, "btnOk");
-            Ui.WaitFor(() => form.IsDisposed, "the window to close");
+            Ui.Run(() => Ui.Field<Button>(form, "btnOk").PerformClick());
 
             var plot = OpenPlot();
             Assert.Equal(new[] { "A3", "A3", "A1" }, Column(plot, "SizeName"));
