@@ -151,7 +151,9 @@ namespace Stubs
                 HttpListenerContext ctx;
                 try { ctx = _listener.GetContext(); }
                 catch { return; }
-                ThreadPool.QueueUserWorkItem(_ => Handle(ctx));
+                // A thread per request, not the pool: clients in the same process (tests) block pool
+                // threads while they wait for the answer.
+                new Thread(() => Handle(ctx)) { IsBackground = true }.Start();
             }
         }
 
