@@ -15,6 +15,9 @@ namespace RALRITIA.Tests
     {
         static readonly Lazy<Control> Marshal = new Lazy<Control>(() =>
         {
+            // The windows' analytics wait on Mono's synchronous web requests, which need further pool
+            // threads to finish: enough pool threads from the start, as a host process would have.
+            ThreadPool.SetMinThreads(32, 32);
             Control control = null;
             var ready = new ManualResetEvent(false);
             var thread = new Thread(() =>
