@@ -114,7 +114,8 @@ namespace RALRITIA.Tests
             Assert.Equal(new[] { "", "一层平面图", "二层平面图", "立面图", "总平面图" }, Column(form, "Name"));
             Assert.Equal(new[] { "", "建施-01", "建施-02", "建施-10", "总施-01" }, Column(form, "Number"));
             Assert.Equal(new[] { "A3", "A3", "A3", "A2", "A3" }, Column(form, "SizeName"));
-            Assert.Equal(new[] { "5", "建施-01-一层平面图", "建施-02-二层平面图", "建施-10-立面图", "总施-01-总平面图" }, Column(form, "FileName"));
+            Assert.Equal(new[] { "1", "建施-01-一层平面图", "建施-02-二层平面图", "建施-10-立面图", "总施-01-总平面图" }, Column(form, "FileName"));
+            Assert.Equal(new[] { "Selected", "Index", "Name", "Number", "SizeName", "FileName", "PlotStatus" }, Ui.Run(() => Grid(form).Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.Name).ToArray()));
             Assert.Equal(new[] { "打印机.pc3", "输出PDF.pc3", "输出PLT.pc3" }, Ui.Run(() => Ui.Field<ComboBox>(form, "comboBox_device").Items.Cast<string>().ToArray()));
 
             ClickHeader(form, "Selected"); // all off
@@ -240,11 +241,14 @@ namespace RALRITIA.Tests
             NBSettings.Instance.FileNameFormat = "{0}_{4}";
 
             var form = OpenPlot();
-            var byNumber = Column(form, "Number").Zip(Column(form, "FileName"), (n, f) => new { n, f }).ToDictionary(p => p.n, p => p.f);
-            Assert.Equal("建施-01_01", byNumber["建施-01"]);
-            Assert.Equal("总施02_06", byNumber["总施/<02>*"]);
-            Assert.Equal("结施-01_07", byNumber["结施-01"]);
-            Assert.Equal("5", byNumber[""]);
+            // The drawing lists the frame without a number fifth, so extraction order is not number order:
+            // each row's name still ends with its own 序号.
+            var index = Column(form, "Index");
+            var number = Column(form, "Number");
+            var file = Column(form, "FileName");
+            Assert.Equal(Enumerable.Range(1, 11).Select(i => i.ToString()), index);
+            for (int i = 0; i < index.Count; i++)
+                Assert.Equal(number[i] == "" ? index[i] : number[i].Replace("/<", "").Replace(">*", "") + "_" + index[i].PadLeft(2, '0'), file[i]);
         }
 
         [Fact]

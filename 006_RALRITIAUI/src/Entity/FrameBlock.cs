@@ -54,7 +54,7 @@ namespace DormeLix.Presenter.Entity
         /// <summary>
         /// The text of the frame's item region, the {子项} of the file-name pattern.
         /// </summary>
-        [ReadOnly(true), DisplayName(COL_ITEM)]
+        [ReadOnly(true), DisplayName(COL_ITEM), Browsable(false)]
         public string Item { get; set; }
 
         /// <summary>

@@ -298,45 +298,39 @@ namespace RALRITIA.UI.Window
         }
 
         /// <summary>
-        /// The first pass numbers frames 1..n in extraction order and picks each file name. A name
+        /// Orders the frames by Number, numbers them 1..n and picks each file name. A name
         /// stored in the frame's extended data wins. A frame with neither Name nor Number gets its
-        /// index. Otherwise the name comes from the format. The list is then reordered by Number
-        /// and Index is reassigned, so a "序号" value inside a computed name follows extraction
-        /// order, not the final Index.
+        /// index. Otherwise the name comes from the format, so a "序号" value inside a computed
+        /// name is the frame's final Index.
         /// </summary>
         private List<FrameBlock> AssignFileNameAndIndex(List<FrameBlock> frameBlocks)
         {
-            for (int i = 0; i < frameBlocks.Count; i++)
-            {
-                //first reset the index
-                frameBlocks[i].Index = i + 1;
-
-                var fileName = GetFileNameInFrameExData(frameBlocks[i]);
-                if (string.IsNullOrEmpty(fileName))
-                {
-                    if (string.IsNullOrEmpty(frameBlocks[i].Name) && string.IsNullOrEmpty(frameBlocks[i].Number))
-                    {
-                        frameBlocks[i].FileName = frameBlocks[i].Index.ToString();
-                    }
-                    else
-                    {
-                        var name = ComputeFileNameByFormat(frameBlocks[i], frameBlocks.Count);
-                        frameBlocks[i].FileName = name;
-                    }
-                }
-                else
-                {
-                    frameBlocks[i].FileName = fileName;
-                }
-            }
-
             // OrderBy is stable, so frames with equal Number keep extraction order. Numbers
             // compare as strings: "10" sorts before "2", and null sorts first.
             var orderFrameBlocks = frameBlocks.OrderBy(p => p.Number).ToList();
 
             for (int i = 0; i < orderFrameBlocks.Count; i++)
             {
+                //first reset the index
                 orderFrameBlocks[i].Index = i + 1;
+
+                var fileName = GetFileNameInFrameExData(orderFrameBlocks[i]);
+                if (string.IsNullOrEmpty(fileName))
+                {
+                    if (string.IsNullOrEmpty(orderFrameBlocks[i].Name) && string.IsNullOrEmpty(orderFrameBlocks[i].Number))
+                    {
+                        orderFrameBlocks[i].FileName = orderFrameBlocks[i].Index.ToString();
+                    }
+                    else
+                    {
+                        var name = ComputeFileNameByFormat(orderFrameBlocks[i], orderFrameBlocks.Count);
+                        orderFrameBlocks[i].FileName = name;
+                    }
+                }
+                else
+                {
+                    orderFrameBlocks[i].FileName = fileName;
+                }
             }
 
             return orderFrameBlocks;
