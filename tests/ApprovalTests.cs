@@ -66,6 +66,7 @@ namespace RALRITIA.Tests
             Assert.Equal("李工", detail.prsInfo.startUser.trueName);
             Assert.Equal("综合楼", detail.prjInfo.prjTitle);
             Assert.True(detail.myOpt.allowOpt);
+            Assert.Equal(new DateTime(2023, 11, 21, 20, 53, 20, DateTimeKind.Utc), detail.prsInfo.currentTask.dueDate);
             Assert.Equal(3, session.GetApprovalFiles("p1", "prs1", null).Count);
             Assert.Equal(Path.DirectorySeparatorChar + "结构说明.pdf", session.GetApprovalFiles("p1", "prs1", "b12").Single().path);
             var batches = session.GetAprrovalBatches("p1", "prs1");

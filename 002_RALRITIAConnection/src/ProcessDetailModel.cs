@@ -18,18 +18,14 @@ namespace RALRITIA.Connection
         [JsonConverter(typeof(BIMModelDateConverter))]
         public DateTime createTime { get; set; }
 
-        /// <summary>
-        /// dueDate and approvalTs are long but use the DateTime converter, whose ReadJson returns a
-        /// DateTime, so a numeric value here does not fit the property type.
-        /// </summary>
         [JsonConverter(typeof(BIMModelDateConverter))]
-        public long dueDate { get; set; }
+        public DateTime? dueDate { get; set; }
 
         /// <summary>
         /// 审批时间
         /// </summary>
         [JsonConverter(typeof(BIMModelDateConverter))]
-        public long approvalTs { get; set; }
+        public DateTime approvalTs { get; set; }
 
         public string comment { get; set; }
 
