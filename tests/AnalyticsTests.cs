@@ -27,10 +27,16 @@ namespace RALRITIA.Tests
             f = fixture;
         }
 
-        /// <summary>The hits recorded so far (whole lines only: the stand-in may be writing one), oldest first.</summary>
+        /// <summary>
+        /// The hits recorded so far (whole lines only: the stand-in may be writing one), oldest first. The file is
+        /// shared for writing: under Mono a plain read would make the stand-in's append of a hit fail.
+        /// </summary>
         JObject[] Recorded()
         {
-            var lines = File.ReadAllText(f.Server.HitsFile).Split('\n');
+            string text;
+            using (var reader = new StreamReader(new FileStream(f.Server.HitsFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                text = reader.ReadToEnd();
+            var lines = text.Split('\n');
             return lines.Take(lines.Length - 1).Select(JObject.Parse).ToArray();
         }
 
