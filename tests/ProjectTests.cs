@@ -116,6 +116,8 @@ namespace RALRITIA.Tests
             Assert.Equal(Md5("第二版，更长"), session.GetFileChecksum("p1", first.resId).md5);
             var synced = session.GetResourceSync("p1", first.resId);
             Assert.Equal(new object[] { 2, (long)Encoding.UTF8.GetByteCount("第二版，更长"), folder.resId }, new object[] { synced.versionId, synced.size, synced.pResId });
+            var leaf = new Resource(new Resource { prjId = "p1", resId = first.resId, md5 = synced.md5, prsId = "s1", lastOptUser = new UserInfoTiny { userId = "u1001" } }); // no children, role or paths
+            Assert.Equal(new object[] { Md5("第二版，更长"), "s1", "u1001", null }, new object[] { leaf.md5, leaf.prsId, leaf.lastOptUser.userId, leaf.childrenResources });
             using (var web = new WebClient { Encoding = Encoding.UTF8 })
             {
                 Assert.Equal("第二版，更长", web.DownloadString(session.GetURLOfFile("p1", first.resId)));

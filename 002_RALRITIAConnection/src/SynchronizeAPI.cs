@@ -1238,6 +1238,7 @@ namespace RALRITIA.Connection
         {
             resId = res.resId;
             prjId = res.prjId;
+            prsId = res.prsId;
             // Reading pResId goes through the getter, so an empty parent ID in the source is
             // copied as the project ID rather than as "".
             _pResId = res.pResId;
@@ -1261,16 +1262,21 @@ namespace RALRITIA.Connection
             localModifyTs = res.localModifyTs;
             antispamStatus = res.antispamStatus;
             prjTitle = res.prjTitle;
-            // The source must have resRole, paths, lockedOperators and childrenResources all set,
-            // since each is dereferenced. Children are copied one by one down the whole tree.
-            resRole = new ResourceRole(res.resRole);
+            md5 = res.md5;
+            lastOptUser = res.lastOptUser;
+            // A missing resRole, paths or childrenResources stays missing in the copy; the source
+            // must have lockedOperators set. Children are copied one by one down the whole tree.
+            resRole = res.resRole == null ? null : new ResourceRole(res.resRole);
 
-            paths = new List<ResourcePath>();
             // Lock entries, path entries and children are new objects, so changing the copy does
             // not change the source tree. operationAuth is a struct and is copied by value.
-            foreach (ResourcePath path in res.paths)
+            if (res.paths != null)
             {
-                paths.Add(new ResourcePath(path));
+                paths = new List<ResourcePath>();
+                foreach (ResourcePath path in res.paths)
+                {
+                    paths.Add(new ResourcePath(path));
+                }
             }
 
             lockedOperators = new List<OperatorInfo>();
@@ -1279,10 +1285,13 @@ namespace RALRITIA.Connection
                 lockedOperators.Add(new OperatorInfo(op));
             }
 
-            childrenResources = new List<Resource>();
-            foreach (Resource child in res.childrenResources)
+            if (res.childrenResources != null)
             {
-                childrenResources.Add(new Resource(child));
+                childrenResources = new List<Resource>();
+                foreach (Resource child in res.childrenResources)
+                {
+                    childrenResources.Add(new Resource(child));
+                }
             }
         }
 
