@@ -63,6 +63,14 @@ namespace RALRITIA.Tests
             {
                 NBSessionContext.TokenChanged -= onChanged;
             }
+
+            // a malformed server.json gives the built-in address (in a fresh domain: the config loads once per process)
+            var domain = AppDomain.CreateDomain("config", null, AppDomain.CurrentDomain.SetupInformation);
+            domain.SetData("file", Path.GetTempFileName());
+            domain.DoCallBack(() => { NBSessionContext.SetServerConfig((string)AppDomain.CurrentDomain.GetData("file")); AppDomain.CurrentDomain.SetData("url", NBSessionContext.GetWebURL(NBSessionContext.URLType.login)); });
+            Assert.Equal(NBSessionContext.CNS_BIMURL + "/c/#/login", domain.GetData("url"));
+            File.Delete((string)domain.GetData("file"));
+            AppDomain.Unload(domain);
         }
 
         [Fact]

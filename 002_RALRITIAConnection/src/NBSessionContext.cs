@@ -226,7 +226,7 @@ namespace RALRITIA.Connection
                 {
                     _serverConfig = ReadConfigFile<JsonServerConfig>.ReadConfigJson(configFileName);
                     // A null config or an unknown IsUsed key throws here. The catch then sets the
-                    // default URL but leaves _serverConfig as it was.
+                    // default URL and the default server address, as for a missing file.
                     var server = _serverConfig.ServerAddress;
                     _bimurl = new Dictionary<string, string>()
                         {
@@ -247,6 +247,7 @@ namespace RALRITIA.Connection
             {
                 RALRITIA.Common.Logger.Default.Error("Cannot get server address." + ex.Message);
                 _bimurl = CNS_BIMURL;
+                _serverConfig = new JsonServerConfig { ServerAddress = new JsonServerConfig.JsonServerAddress { IsUsed = "prod", URLVirtualPath = "/c/#" } };
             }
         }
 
