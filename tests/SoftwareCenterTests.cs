@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Newtonsoft.Json;
 using RALRITIA.Common.SoftwareCenter;
 using RALRITIA.Connection;
 using RALRITIA.Connection.FileTranse;
@@ -53,6 +54,8 @@ namespace RALRITIA.Tests
             var app = apps.Apps.Single(a => a.Name == "批量打图");
             var detail = session.GetAppDetailInfo(app.Id, app.Version);
             Assert.Equal("2.1.0", detail.Version);
+            var utc8 = JsonConvert.SerializeObject(new AppInfoDto { CreationTime = new DateTime(2024, 1, 2, 8, 0, 0), LastModify = new DateTime(2024, 1, 2, 8, 0, 0) });
+            Assert.Equal(new object[] { 1704153600000L, new DateTime(2024, 1, 2, 8, 0, 0) }, new object[] { (long)Newtonsoft.Json.Linq.JObject.Parse(utc8)["createTs"], JsonConvert.DeserializeObject<AppInfoDto>(utc8).LastModify }); // UTC+8 read back as written
             var frame = session.GetAppEnterpriseFrame("enp-01");
             Assert.True(frame.Enabled);
             Assert.StartsWith(f.Server.BaseUrl + "/nos/", frame.DownloadUrl);

@@ -81,8 +81,9 @@ namespace RALRITIA.Connection
                 throw new ArgumentException("value");
 
             //从js的 new DateTime()中返回的就是GMT时间，所以不用另外进行转换
-            long ts = UtilityHelper.GetTSSince1970UTC(((DateTime)value).AddHours(8));
-            // Eight hours are added before the conversion, so 00:00 is written as the 08:00 value.
+            long ts = UtilityHelper.GetTSSince1970UTC(((DateTime)value).AddHours(-8));
+            // The value is UTC+8, as ReadJson gives it: eight hours are subtracted before the
+            // conversion, as in ToUTC8Long, so 08:00 is written as the 00:00 UTC value.
             writer.WriteValue(ts);
         }
 
