@@ -155,7 +155,7 @@ namespace RALRITIA.Tests
                 f.Server.Expire(old);
                 Assert.Equal("u1001", session.GetUser().userID);
                 Assert.NotEqual(old, NBSessionContext.CurrentToken);
-                Assert.StartsWith("rt-", NBSessionContext.RefreshToken);
+                Assert.Matches("^rt-.+==$", NBSessionContext.RefreshToken); // the whole Base64 value, '=' padding and all
 
                 var logPath = Logger.GetLogger("Session").FilePath;
                 int logStart = File.ReadAllText(logPath).Length;

@@ -464,11 +464,11 @@ namespace RALRITIA.Connection
             {
                 foreach (var cookieItem in item.Split(';'))
                 {
-                    var cookieInfo = cookieItem.Split('=');
+                    var cookieInfo = cookieItem.Split(new char[] { '=' }, 2);
                     if (FrameworkPatch.Linq.Enumerable.First<string>(cookieInfo) == "access-token")
                     {
-                        // Last() takes the text after the final '=', so a value that itself
-                        // contains '=' is cut to its last segment.
+                        // Split at the first '=' only, so Last() is the whole value, with any '='
+                        // in it (Base64 padding).
                         access = FrameworkPatch.Linq.Enumerable.Last<string>(cookieInfo);
                         isAccessFinded = true;
                         break;

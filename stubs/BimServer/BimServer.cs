@@ -108,12 +108,12 @@ namespace Stubs
             if (l != null) l.Close();
         }
 
-        /// <summary>Issues a new access/refresh token pair (what a sign-in gives).</summary>
+        /// <summary>Issues a new access/refresh token pair (what a sign-in gives; the refresh token is Base64, with its '=' padding).</summary>
         public string[] Login()
         {
             lock (_lock)
             {
-                var pair = new[] { "at-" + Guid.NewGuid().ToString("N"), "rt-" + Guid.NewGuid().ToString("N") };
+                var pair = new[] { "at-" + Guid.NewGuid().ToString("N"), "rt-" + Convert.ToBase64String(Guid.NewGuid().ToByteArray()) };
                 _access.Add(pair[0]);
                 _refresh[pair[1]] = pair[0];
                 return pair;
