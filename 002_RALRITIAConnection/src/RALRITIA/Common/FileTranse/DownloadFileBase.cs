@@ -182,11 +182,11 @@ namespace RALRITIA.Common.FileTranse
                 {
                     return;
                 }
+                // Set inside the lock, so a second caller sees it and returns.
+                this.IsRunning = true;
             }
             try
             {
-                this.IsRunning = true;
-
                 // The flags are checked again outside the lock and after the length is fetched,
                 // because CancelTransfer or Dispose can run on another thread in between.
                 if (IsDisposed)
