@@ -88,18 +88,18 @@ namespace RALRITIA.Connection
         private void sendRequest(object sender)
         {
             // A callback already queued when stop() ran exits here. One already past this check
-            // can still set Status after the stop, so IsRunning() may read true again.
+            // sets Status only under the lock and not once stop() has set Stopped.
             if (this.Status == HeartBeatStatus.Stopped) return;
 
             try
             {
-                Status = HeartBeatStatus.Connecting;
+                lock (_locker) { if (this.Status == HeartBeatStatus.Stopped) return; Status = HeartBeatStatus.Connecting; }
                 bool heartBeatStatus = _session.HeartBeat();
-                Status = heartBeatStatus ? HeartBeatStatus.OnLine : HeartBeatStatus.Dropped;
+                lock (_locker) if (this.Status != HeartBeatStatus.Stopped) Status = heartBeatStatus ? HeartBeatStatus.OnLine : HeartBeatStatus.Dropped;
             }
             catch (Exception ex)
             {
-                Status = HeartBeatStatus.Dropped;
+                lock (_locker) if (this.Status != HeartBeatStatus.Stopped) Status = HeartBeatStatus.Dropped;
                 Logger.Default.Error(ex);
             }
         }
@@ -114,7 +114,7 @@ namespace RALRITIA.Connection
         private void stop()
         {
             _timer.Change(Timeout.Infinite, Period);
-            Status = HeartBeatStatus.Stopped;
+            lock (_locker) Status = HeartBeatStatus.Stopped;
         }
 
         private bool disposedValue = false;

@@ -77,10 +77,10 @@ namespace RALRITIA.Connection
                         if (StringHelper.IsNullOrWhiteSpace(_macAddr))
                         {
                             byte[] bytes = new byte[6];
-                            // The seed is only 0 to 999 ms, so different machines can produce the
-                            // same random address. The dashed BitConverter format also differs
-                            // from the real-MAC form.
-                            new Random(DateTime.Now.Millisecond).NextBytes(bytes);
+                            // The bytes come from a new Guid, so different machines get different
+                            // addresses. The dashed BitConverter format differs from the real-MAC
+                            // form.
+                            Array.Copy(Guid.NewGuid().ToByteArray(), bytes, 6);
                             _macAddr = BitConverter.ToString(bytes);
                         }
                     }
@@ -89,7 +89,7 @@ namespace RALRITIA.Connection
                         if (StringHelper.IsNullOrWhiteSpace(_macAddr))
                         {
                             byte[] bytes = new byte[6];
-                            new Random(DateTime.Now.Millisecond).NextBytes(bytes);
+                            Array.Copy(Guid.NewGuid().ToByteArray(), bytes, 6);
                             _macAddr = BitConverter.ToString(bytes);
                         }
                     }

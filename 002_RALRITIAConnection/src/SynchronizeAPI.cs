@@ -988,15 +988,15 @@ namespace RALRITIA.Connection
                 int iC = value.IndexOf(',', commaIndex);
 
                 // A quote is taken as the start of a field only when it comes before the next
-                // comma. With no comma left, the rest of the row is the last field, whether or not
-                // it holds a quote.
+                // comma. With no comma left, the rest of the row is the last field, quoted when
+                // it starts with a quote.
                 if (iQ < 0 && iC >= 0)
                 {
                     type = value[iC];
                 }
                 else if (iC < 0)
                 {
-                    type = '\0';
+                    type = iQ == commaIndex ? '"' : '\0';
                 }
                 else
                 {
