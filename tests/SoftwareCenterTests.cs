@@ -106,6 +106,28 @@ namespace RALRITIA.Tests
         }
 
         [Fact]
+        public void ResumeFromAServerThatIgnoresRangeStartsTheFileAgain()
+        {
+            var body = Enumerable.Range(0, 5000).Select(i => (byte)i).ToArray();
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            var url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            using (var listener = new System.Net.HttpListener())
+            {
+                // Answers the length probe and the resumed GET with 200 and the whole body, whatever its Range.
+                listener.Prefixes.Add(url);
+                listener.Start();
+                new Thread(() => { for (int n = 0; n < 2; n++) try { var c = listener.GetContext(); c.Response.ContentLength64 = body.Length; c.Response.OutputStream.Write(body, 0, body.Length); c.Response.Close(); } catch { } }) { IsBackground = true }.Start();
+                Directory.CreateDirectory(dir);
+                var path = Path.Combine(dir, "setup.exe");
+                File.WriteAllBytes(path, body.Take(1000).ToArray());
+                Assert.True(Manager().Download(url + "setup.exe", path, false).Success);
+                Assert.Equal(body, File.ReadAllBytes(path));
+            }
+        }
+
+        [Fact]
         public void FailedDownloadReadsAsCancelledAndNoCreatorMeansNoDownload()
         {
             var link = session.GetAppDetailInfo("app-old", null).Link;

@@ -126,7 +126,7 @@ namespace RALRITIA.Connection
         /// <summary>
         /// 日志包上传的对象存储地址（server.json 的 NosUploadUrl）
         /// </summary>
-        public static string NosUploadUrl { get; private set; } = "http://nosup-eastchina1.126.net";
+        public static string NosUploadUrl { get; private set; } = "https://nosup-eastchina1.126.net";
 
         /// <summary>
         /// 使用统计的收集地址（server.json 的 AnalyticsUrl）

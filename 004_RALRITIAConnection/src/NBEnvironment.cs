@@ -228,8 +228,8 @@ namespace RALRITIA.Connection
                     System.Threading.Thread.Sleep(tryTimeLeft);
                 }
             }
-            // At this point i is 10, so the message reports 11.
-            throw new Exception(string.Format(@"文件系统操作失败，重试次数：{0}", i + 1), inner);
+            // At this point i is 10, the number of attempts made.
+            throw new Exception(string.Format(@"文件系统操作失败，重试次数：{0}", i), inner);
         }
 
        

@@ -120,7 +120,7 @@ namespace RALRITIA.Connection.FileTranse
             else
             {
                 string dirPath = System.IO.Path.GetDirectoryName(FileName);
-                if (!System.IO.Directory.Exists(dirPath))
+                if (!string.IsNullOrEmpty(dirPath) && !System.IO.Directory.Exists(dirPath))
                 {
                     System.IO.Directory.CreateDirectory(dirPath);
                 }
@@ -197,6 +197,13 @@ namespace RALRITIA.Connection.FileTranse
                         {
                             if (base.IsDisposed) return;
                             if (base.IsCancellationRequested) return;
+                            if (base.Offset > 0 && webResponse.StatusCode != HttpStatusCode.PartialContent)
+                            {
+                                // The server ignored the range and sends the whole file: it is
+                                // written again from byte 0.
+                                fileStream.SetLength(0);
+                                base.Offset = 0;
+                            }
                             using (var responseStream = webResponse.GetResponseStream())
                             {
                                 if (this.IsDisposed || this.IsCancellationRequested) return;
