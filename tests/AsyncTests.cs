@@ -78,6 +78,21 @@ namespace RALRITIA.Tests
         }
 
         [Fact]
+        public void A1_StopAllOnTheUiThreadLetsAJobsInvokeUiRun()
+        {
+            int calls = 0;
+            Ui.Run(() =>
+            {
+                var manager = new AsyncManager(null, null);
+                manager.OnAppStarted();
+                var job = manager.BeginInvoke(c => { while (!c.NeedStop) Thread.Sleep(5); manager.InvokeUI(new Action(() => calls++)); });
+                WaitFor(() => job.IsAlive);
+                manager.StopAllInvokeAndWait();
+            });
+            Assert.Equal(1, calls);
+        }
+
+        [Fact]
         public void A2_NamedTasksRunRepeatPauseAndKeepStatistics()
         {
             var threads = ThreadManager.Instance;

@@ -27,7 +27,7 @@ namespace RALRITIA.Async
             get { return _syncContext; }
         }
 
-        private static AsyncManager _instance = null;
+        private static AsyncManager _instance = new AsyncManager();
         /// <summary>
         /// 获取异步管理类实例
         /// </summary>
@@ -271,15 +271,16 @@ namespace RALRITIA.Async
             // add and leave a finished job listed.
             AsyncContext context = new AsyncContext(action, this);
 
-            lock (_contextList)
-            {
-                _contextList.Add(context);
-            }
-
             // The method group is assigned to a delegate type so that its BeginInvoke can queue
             // AsyncRun to the thread pool. OnAsyncFinish gets the context back as AsyncState.
             FrameworkPatch.Delegates.Action<Delegate, AsyncContext, object[], StackTrace> asyncRun = AsyncRun;
-            context.AsyncResult = asyncRun.BeginInvoke(action, context, args, new StackTrace(), OnAsyncFinish, context);
+            lock (_contextList)
+            {
+                _contextList.Add(context);
+                // Assigned under the same lock, so StopAllInvokeAndWait never copies a context
+                // without its AsyncResult.
+                context.AsyncResult = asyncRun.BeginInvoke(action, context, args, new StackTrace(), OnAsyncFinish, context);
+            }
 
             return context;
         }
@@ -460,11 +461,33 @@ namespace RALRITIA.Async
                 // Each job gets 20 * 1000 = 20000 ms from the start of its own wait, so 3 slow
                 // jobs can take up to 60 s. The first timeout throws, and later jobs are not
                 // waited for.
-                if (!context.AsyncResult.AsyncWaitHandle.WaitOne(20 * 1000))
+                if (!WaitOnThisThread(context.AsyncResult.AsyncWaitHandle, 20 * 1000))
                 {
                     throw new Exception("等待线程停止超时, method=" + context.Action.Method.Name + ", class=" + context.Action.Method.ReflectedType.FullName);
                 }
             }
+        }
+
+        /// <summary>
+        /// On the UI thread the wait keeps its messages running, so a job that sends to it (InvokeUI,
+        /// or the exception handler) can finish instead of waiting for this thread; elsewhere a plain wait.
+        /// </summary>
+        private bool WaitOnThisThread(WaitHandle handle, int timeout)
+        {
+            if (SyncContext == null || SynchronizationContext.Current != SyncContext)
+            {
+                return handle.WaitOne(timeout);
+            }
+            Stopwatch stopwatch = Stopwatch.StartNew();
+            while (!handle.WaitOne(10))
+            {
+                if (stopwatch.ElapsedMilliseconds >= timeout)
+                {
+                    return false;
+                }
+                Application.DoEvents();
+            }
+            return true;
         }
 
         // 执行一个异步程序

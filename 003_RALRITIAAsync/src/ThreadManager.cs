@@ -9,7 +9,7 @@ namespace RALRITIA.Async
     /// </summary>
     public class ThreadManager : IThreadManager
     {
-        private static IThreadManager _instance = null;
+        private static IThreadManager _instance = new ThreadManager();
         #region 线程任务访问器
         /// <summary>
       /// 获取所有的线程任务
@@ -56,7 +56,8 @@ namespace RALRITIA.Async
         /// </summary>
         public static IThreadManager Instance
         {
-            // Created on first use, and the only instance because the constructor is private.
+            // Created with the class, so threads reading it at once get the same one; the only
+            // instance because the constructor is private.
             get
             {
                 if (_instance == null)
