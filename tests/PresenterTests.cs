@@ -169,6 +169,9 @@ namespace RALRITIA.Tests
                 var texts = local.Select(t => new TextData { Text = t.Item1, Position = Place(t.Item2, t.Item3, p, (Rotation)r, 1), Height = 3.5 });
                 Assert.Equal("标题ABC", TextDataHelper.ConvertToOneString(texts.ToList(), (Rotation)r));
             }
+            // Left-aligned lines 10 apart with no height (the fallback tolerance of 20 takes them as one line).
+            var lines = new[] { new TextData { Text = "一层", Position = new Point3D(0, 10, 0) }, new TextData { Text = "平面图", Position = new Point3D(0, 0, 0) } };
+            Assert.Equal("一层平面图", TextDataHelper.ConvertToOneString(lines, Rotation.Angle0));
         }
 
         [Fact]

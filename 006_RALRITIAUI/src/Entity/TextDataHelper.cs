@@ -31,14 +31,15 @@ namespace DormeLix.Presenter.Entity
 
         static SortedList<double, SortedList<double, TextData>> LineTexts(IEnumerable<TextData> texts)
         {
-            // Texts whose Y differs by less than this share a line. Each line is keyed by the Y of
-            // the first text placed in it.
+            // Texts whose Y differs by less than this share a line, unless that line already has a
+            // text at the same X (left-aligned lines); such a text starts a line of its own. Each
+            // line is keyed by the Y of the first text placed in it.
             var tol = GetLineTolerance(texts);
 
             var lineDic = new SortedList<double, SortedList<double, TextData>>();
             foreach (var text in texts)
             {
-                var found = lineDic.FirstOrDefault(d => Math.Abs(d.Key - text.Position.Y) < tol);
+                var found = lineDic.FirstOrDefault(d => Math.Abs(d.Key - text.Position.Y) < tol && !d.Value.ContainsKey(text.Position.X));
                 if (found.Value == null)
                 {
                     lineDic.Add(text.Position.Y, new SortedList<double, TextData>());
