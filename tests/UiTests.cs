@@ -8,6 +8,7 @@ using CadHost;
 using DormeLix.Presenter.Entity;
 using DormeLix.Presenter.Geometry;
 using PdfSharp.Pdf.IO;
+using RALRITIA.Async;
 using RALRITIA.Connection;
 using RALRITIA.UI;
 using RALRITIA.UI.Window;
@@ -109,7 +110,9 @@ namespace RALRITIA.Tests
         [Fact]
         public void P1_FramesAreListedTickedPrintedAndTheLastChoicesComeBack()
         {
-            var form = OpenPlot();
+            Control.CheckForIllegalCrossThreadCalls = true; // the read's progress reaches the grid on the window's thread
+            PlotForm form;
+            try { form = OpenPlot(); } finally { Control.CheckForIllegalCrossThreadCalls = false; }
             Assert.Equal(new[] { "1", "2", "3", "4", "5" }, Column(form, "Index"));
             Assert.Equal(new[] { "", "一层平面图", "二层平面图", "立面图", "总平面图" }, Column(form, "Name"));
             Assert.Equal(new[] { "", "建施-01", "建施-02", "建施-10", "总施-01" }, Column(form, "Number"));
@@ -133,6 +136,7 @@ namespace RALRITIA.Tests
             Assert.Equal("封面", _cad.Drawing.Frames.Single(f => f.Id == 1).ExData["NB_FRAME_NAME"]);
 
             Ui.Run(() => form.Close());
+            NBSettings.Instance.PlotListSortColumn = new ColumnSortEntity { Name = "Index", SortOrder = SortOrder.Ascending }; // kept sort: the stored name still wins
             form = OpenPlot();
             Assert.Equal("打印机.pc3", Ui.Run(() => Ui.Field<ComboBox>(form, "comboBox_device").SelectedItem));
             Assert.Equal("acad.ctb", Ui.Run(() => Ui.Field<ComboBox>(form, "comboBox_style").SelectedItem));
@@ -143,7 +147,17 @@ namespace RALRITIA.Tests
         [Fact]
         public void P2_PreviewHandsTheRequestsToTheHostAndThePlotWindowComesBack()
         {
-            var form = OpenPlot();
+            // Preview clicked once the frames are read but before the grid has them: ignored.
+            var (form, previewing) = Ui.Run(() =>
+            {
+                var f = (PlotForm)_cad.LoadPlugin().BatchPrint();
+                var extract = (Action<AsyncContext>)Delegate.CreateDelegate(typeof(Action<AsyncContext>), f, "ExtractFrames");
+                for (int i = 0; i < 500 && AsyncManager.Instance.IsRunning(extract); i++) System.Threading.Thread.Sleep(20);
+                Ui.Field<Button>(f, "button_preview").PerformClick();
+                return (f, f.IsPreviewing);
+            });
+            Assert.False(previewing);
+            Ui.WaitFor(() => !Ui.Field<bool>(form, "_loadding"), "the frames");
             ClickRow(form, 0);
             Click(form, "button_preview");
             Ui.WaitFor(() => form.Visible && !form.IsPreviewing, "the plot window back");

@@ -934,13 +934,15 @@ namespace RALRITIA.UI.Window
             {
                 throw new Exception(Resources.userStopPrint);
             }
-            dataGridView_paper["FileName", 0].Value = string.Format(Resources.frameReadProgressFormat, args.CurrentIndex / (double)args.Totle, args.ReadedCount);
+            // Extraction runs on a background thread; the grid is written on the form's thread.
+            UtilityHelper.SafeBeginInvoke(this, () => dataGridView_paper["FileName", 0].Value = string.Format(Resources.frameReadProgressFormat, args.CurrentIndex / (double)args.Totle, args.ReadedCount));
         }
 
         /// <summary>
         /// The lock is held for the whole extraction. A button's check of _framesLoaded on the UI
-        /// thread waits until it ends. If extraction throws, _framesLoaded stays false, the
-        /// placeholder row stays, and the buttons keep returning early.
+        /// thread waits until it ends, and finds it false until the posted grid update has run. If
+        /// extraction throws, _framesLoaded stays false, the placeholder row stays, and the buttons
+        /// keep returning early.
         /// </summary>
         private void ExtractFrames(AsyncContext context)
         {
@@ -956,14 +958,18 @@ namespace RALRITIA.UI.Window
                         .ToList());
                     sw.Stop();
                     Logger.Default.DebugFormat("Time for Extract frames: {0} ", sw.Elapsed.TotalSeconds);
-                    _framesLoaded = true;
                 }
 
-                // Grid and list updates are marshalled back to the form's thread.
+                // Grid and list updates are marshalled back to the form's thread. Frames count as
+                // loaded only once the list and the grid hold them.
                 UtilityHelper.SafeBeginInvoke(this, () =>
                 {
                     _frameBlocks = AssignFileNameAndIndex(frameBlocks);
                     RefreshDataSource();
+                    lock (_framesLoadedLocker)
+                    {
+                        _framesLoaded = true;
+                    }
                     // Cleared only after rebinding, so click and sort handlers ignore events
                     // raised by the rebind itself.
                     _loadding = false;
@@ -1023,9 +1029,10 @@ namespace RALRITIA.UI.Window
                 }
             }
             SetDataSource(dataSource);
-            // After a sort every file name is recomputed and each frame's stored name is cleared.
-            // Hand-edited names do not survive a re-sort.
-            if (filenameChanged)
+            // After a re-sort every file name is recomputed and each frame's stored name is cleared.
+            // Hand-edited names do not survive a re-sort. The binding that loads the frames keeps
+            // the names AssignFileNameAndIndex gave, so stored names win there.
+            if (filenameChanged && !_loadding)
                 RefreshOutFileNameByFormat(dataSource);
         }
 
