@@ -254,6 +254,9 @@ namespace RALRITIA.Tests
             Ui.Done(pick);
             Assert.Equal("一层平面图", Text(region, "textBox_name"));
             Assert.Equal("建施-01", Text(region, "textBox_size"));
+            pick = Click(region, "button_name"); // a second pick, cancelled, keeps the first region
+            Answer(null);
+            Ui.Done(pick);
             Click(region, "button_ok");
             Answer(null);
             Ui.Done(click);

@@ -146,13 +146,14 @@ namespace RALRITIA.UI.Window
 
 
         /// <summary>
-        /// Returns an empty string when the selection is not completed. Even then, rect still
-        /// receives whatever SelectWindow assigned.
+        /// Returns an empty string when the selection is not completed; rect then keeps the region
+        /// it held.
         /// </summary>
-        string SelectTextInRegion(out DormeLix.Presenter.Geometry.Rectangle rect)
+        string SelectTextInRegion(ref DormeLix.Presenter.Geometry.Rectangle rect)
         {
-            if (_jigger.SelectWindow(out rect))
+            if (_jigger.SelectWindow(out DormeLix.Presenter.Geometry.Rectangle selected))
             {
+                rect = selected;
                 return DormeLix.Presenter.Entity.TextDataHelper.ConvertToOneString(_database.SelectTextsInView(rect.LeftBottom, rect.RightTop), _rotation);
             }
             return string.Empty;
@@ -170,7 +171,7 @@ namespace RALRITIA.UI.Window
                 Hide();
                 try
                 {
-                    string _tmpS = SelectTextInRegion(out _itemRect);
+                    string _tmpS = SelectTextInRegion(ref _itemRect);
                     textBox_item.Text = _tmpS;
                 }
                 catch(Exception ex)
@@ -190,7 +191,7 @@ namespace RALRITIA.UI.Window
                 Hide();
                 try
                 {
-                    string _tmpS = SelectTextInRegion(out _titleRect);
+                    string _tmpS = SelectTextInRegion(ref _titleRect);
                     textBox_name.Text = _tmpS;
                 }
                 catch (Exception ex)
@@ -210,7 +211,7 @@ namespace RALRITIA.UI.Window
                 Hide();
                 try
                 {
-                    string _tmpS = SelectTextInRegion(out _numberRect);
+                    string _tmpS = SelectTextInRegion(ref _numberRect);
                     textBox_size.Text = _tmpS;
                 }
                 catch (Exception ex)
