@@ -323,7 +323,14 @@ namespace RALRITIA.Tests
         public void P7_SmartInsertTurnsTheSampleRectanglesIntoFramesCountedPerFrameThatThePlotWindowLists()
         {
             _cad = CadSystem.Open(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CadHost", "rectangles.json"));
-            var form = Ui.Run(() => _cad.LoadPlugin().SmartInsertFrame());
+            // Detection runs off the window's thread: it ends while that thread is kept busy.
+            var form = Ui.Run(() =>
+            {
+                var f = _cad.LoadPlugin().SmartInsertFrame();
+                for (int i = 0; i < 250 && _cad.Drawing.Frames.Count < 3; i++) System.Threading.Thread.Sleep(20);
+                Assert.Equal(3, _cad.Drawing.Frames.Count);
+                return f;
+            });
             var label = Ui.Field<Label>(form, "labMain");
             Ui.WaitFor(() => Ui.Field<Button>(form, "btnOk").Enabled, "the result");
             Assert.Equal("识别完成：A1横 841×594：1个，A3横 420×297：2个", Ui.Run(() => label.Text));

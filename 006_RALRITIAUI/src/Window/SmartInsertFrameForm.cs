@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text;
 using System.Windows.Forms;
+using RALRITIA.Async;
 using RALRITIA.Connection;
 using RALRITIA.Common;
 using RALRITIA.UI.Analytics;
@@ -58,8 +59,8 @@ namespace RALRITIA.UI.Window
             base.OnLoad(e);
 
             labMain.Text = string.Format(Properties.Resources.frameReadProgressFormat, 0d, 0);
-            // Deferred so the form finishes loading and shows before detection starts.
-            BeginInvoke(new MethodInvoker(SmartInsertFrame));
+            // Runs in the background so the form shows, repaints and can be closed during detection.
+            AsyncManager.Instance.BeginInvoke(c => SmartInsertFrame());
         }
 
         private void OnFrameReadProgress(FrameReadProgressEventArgs args)
@@ -72,7 +73,8 @@ namespace RALRITIA.UI.Window
             }
             // Progress as a fraction from double division, e.g. 25 of 100 gives 0.25; a Totle of 0
             // gives NaN or Infinity rather than throwing.
-            labMain.Text = string.Format(Properties.Resources.frameReadProgressFormat, (double)args.CurrentIndex / (double)args.Totle, args.ReadedCount);
+            // Detection runs in the background; the label is written on the form's thread.
+            UtilityHelper.SafeBeginInvoke(this, () => labMain.Text = string.Format(Properties.Resources.frameReadProgressFormat, (double)args.CurrentIndex / (double)args.Totle, args.ReadedCount));
             Count = args.ReadedCount;
         }
 
@@ -99,23 +101,25 @@ namespace RALRITIA.UI.Window
                     }
 
                     // Removes the trailing separators, ASCII or full-width, left by the last item.
-                    labMain.Text = string.Format(Properties.Resources.smartResultSuccessFormat, sb.ToString().Trim(',', ' ', '，'));
+                    UtilityHelper.SafeBeginInvoke(this, () => labMain.Text = string.Format(Properties.Resources.smartResultSuccessFormat, sb.ToString().Trim(',', ' ', '，')));
                 }
                 else
                 {
-                    labMain.Text = Properties.Resources.notReadFrame;
+                    UtilityHelper.SafeBeginInvoke(this, () => labMain.Text = Properties.Resources.notReadFrame);
                 }
             }
             catch (Exception ex)
             {
                 Logger.Default.Error(ex);
                 new ExceptionAnalyticsItem(ex).UploadAsync();
+                // The failure replaces the progress text.
+                UtilityHelper.SafeBeginInvoke(this, () => labMain.Text = ex.Message);
             }
             finally
             {
                 // Always re-enabled, so the dialog can be dismissed after success, no frames, or
                 // an error.
-                btnOk.Enabled = true;
+                UtilityHelper.SafeBeginInvoke(this, () => btnOk.Enabled = true);
             }
         }
 
