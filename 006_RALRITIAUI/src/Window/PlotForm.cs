@@ -553,8 +553,8 @@ namespace RALRITIA.UI.Window
         }
 
         /// <summary>
-        /// Only checked rows count. Names compare with List.Contains, and the first repeat returns
-        /// true.
+        /// Only checked rows count. Names compare ignoring case, as the file names they become do,
+        /// and the first repeat returns true.
         /// </summary>
         private bool SelectedHasDuFileName()
         {
@@ -564,7 +564,7 @@ namespace RALRITIA.UI.Window
                 if ((bool)row.Cells["Selected"].Value)
                 {
                     string name = (string) row.Cells["FileName"].Value;
-                    if (!names.Contains(name))
+                    if (!names.Contains(name, StringComparer.OrdinalIgnoreCase))
                     {
                         names.Add(name);
                     }
@@ -838,8 +838,10 @@ namespace RALRITIA.UI.Window
         /// </summary>
         private void button_setFilename_Click(object sender, EventArgs e)
         {
-            var form = new PrintSettingForm(_fileNameFormat) {ShowInTaskbar = false};
-            form.ShowDialog();
+            using (var form = new PrintSettingForm(_fileNameFormat) {ShowInTaskbar = false})
+            {
+                form.ShowDialog();
+            }
             lock (_framesLoadedLocker)
             {
                 if (!_framesLoaded)

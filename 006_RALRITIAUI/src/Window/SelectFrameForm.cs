@@ -144,13 +144,15 @@ namespace RALRITIA.UI.Window
                     // rest of this placement loop.
                     if (NBSettings.Instance.PopupSelectRegionForm && _popupSelectRegionForm && (selected.RelNumberRect == null || selected.RelTitleRect == null))
                     {
-                        var region = new SelectRegionForm(_database, _jigger, selected, _frameCollection, extentRect, GetRotation())
+                        using (var region = new SelectRegionForm(_database, _jigger, selected, _frameCollection, extentRect, GetRotation())
                         {
                             ShowInTaskbar = false,
                             Displayer = Displayer
-                        };
-                        region.ShowDialog();
-                        _popupSelectRegionForm = !region.Cancelled;
+                        })
+                        {
+                            region.ShowDialog();
+                            _popupSelectRegionForm = !region.Cancelled;
+                        }
                     }
 
                     // Returning false keeps LoopLocateFrame going for another placement.
@@ -302,6 +304,8 @@ namespace RALRITIA.UI.Window
                 Logger.Default.Warn(exp);
                 Displayer?.Console(exp.Message);
                 new Analytics.ExceptionAnalyticsItem(exp).UploadAsync();
+                // LocateFrame hid the dialog; it comes back after a failure too.
+                Show();
             }
         }
 
