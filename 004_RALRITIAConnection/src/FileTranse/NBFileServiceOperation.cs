@@ -47,11 +47,11 @@ namespace RALRITIA.Connection.FileTranse
         public const int CNS_DefaultReadWriteTimeOut = 300000;
         public const int CNS_DefaultTimeOut = 100000;
         public const int CNS_MaxTryTime = 10;
-        private int _blockSize = 0x14000;
-        private int _continueTimeout = 350;
-        private int _maxTryTime = 10;
-        private int _readWriteTimeOut = 300000;
-        private int _timeOut = 100000;
+        private int _blockSize = CNS_DefaultBlockSize;
+        private int _continueTimeout = CNS_DefaultContinueTimeout;
+        private int _maxTryTime = CNS_MaxTryTime;
+        private int _readWriteTimeOut = CNS_DefaultReadWriteTimeOut;
+        private int _timeOut = CNS_DefaultTimeOut;
 
         /// <summary>
         /// Size is the expected byte count; the transfer stops when Offset reaches it. The md5 and
@@ -61,7 +61,7 @@ namespace RALRITIA.Connection.FileTranse
         {
             this.URL = url;
             base.FileName = fileName;
-            this.MaxTryTime = 10;
+            this.MaxTryTime = CNS_MaxTryTime;
             base.Size = size;
         }
 
