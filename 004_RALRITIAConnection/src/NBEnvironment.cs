@@ -72,8 +72,7 @@ namespace RALRITIA.Connection
                 {
                     if(uploadLogCallBack != null)
                     {
-                        var excep = new Exception("日志目录不存在");
-                        uploadLogCallBack.Invoke(excep);
+                        uploadLogCallBack.Invoke(new Exception("日志目录不存在"));
                     }
                     return false;
                 }
@@ -96,16 +95,15 @@ namespace RALRITIA.Connection
                 // A file or folder left at either target path is removed first so the copy and zip
                 // start from an empty location.
                 if(File.Exists(zipPath)) File.Delete(zipPath);
-                if(Directory.Exists(zipPath)) { DirectoryInfo dir = new DirectoryInfo(zipPath); dir.Delete(true); }
+                if(Directory.Exists(zipPath)) { new DirectoryInfo(zipPath).Delete(true); }
 
                 // The startTime argument is not used by CopyDirectory, so every file in the data
                 // folder is copied.
                 CopyDirectory(dataPath, zipPath, startTime);
 
-                var zipSoonFileName = string.Format("{0}.zip", zipCore);
-                zipPathFile = Path.Combine(logZipPathName, zipSoonFileName);
+                zipPathFile = Path.Combine(logZipPathName, string.Format("{0}.zip", zipCore));
                 if(File.Exists(zipPathFile)) File.Delete(zipPathFile);
-                if (Directory.Exists(zipPathFile)) { DirectoryInfo dir = new DirectoryInfo(zipPathFile); dir.Delete(true); }
+                if (Directory.Exists(zipPathFile)) { new DirectoryInfo(zipPathFile).Delete(true); }
                 ZipHelper.ZipDirectory(zipPathFile, zipPath);
 
                 Logger.Default.DebugFormat("log file to upload (not yet) : {0}.", zipPathFile);
@@ -113,8 +111,7 @@ namespace RALRITIA.Connection
                 // success.
                 if (File.Exists(zipPathFile))
                 {
-                    FileInfo finfo = new FileInfo(zipPathFile);
-                    UploadLogFile(id, zipPathFile, finfo.Length, type, feedBack);
+                    UploadLogFile(id, zipPathFile, new FileInfo(zipPathFile).Length, type, feedBack);
                     Logger.Default.InfoFormat("log file uploaded : {0}.", zipPathFile);
                 }
                 if(uploadLogCallBack != null)
