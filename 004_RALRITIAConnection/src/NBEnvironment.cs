@@ -201,10 +201,10 @@ namespace RALRITIA.Connection
         {
             Exception inner = null;
             int i = 1;
-            int tryTimeLeft = 1;
+            int retryDelay = 1;
             for (i = 0; i < 10; i++)
             {
-                tryTimeLeft = i * 5;
+                retryDelay = i * 5;
                 try
                 {
                     fileOperation();
@@ -217,12 +217,12 @@ namespace RALRITIA.Connection
                 catch (UnauthorizedAccessException ex)
                 {
                     inner = ex;
-                    System.Threading.Thread.Sleep(tryTimeLeft);
+                    System.Threading.Thread.Sleep(retryDelay);
                 }
                 catch (IOException ex2)
                 {
                     inner = ex2;
-                    System.Threading.Thread.Sleep(tryTimeLeft);
+                    System.Threading.Thread.Sleep(retryDelay);
                 }
             }
             // At this point i is 10, the number of attempts made.
@@ -244,14 +244,14 @@ namespace RALRITIA.Connection
             {
                 // The token supplies the storage object name recorded as nosName below.
                 token = session.GetNOSLogToken(Path.GetFileName(filePath));
-                using(var prog = new NosHttpUploadFile(GetUrl(), token.Object, token.token, filePath))
+                using(var upload = new NosHttpUploadFile(GetUrl(), token.Object, token.token, filePath))
                 {
-                    prog.Transfer();
+                    upload.Transfer();
                 }
             }
             if(string.IsNullOrEmpty(id))
             {
-                var arg1 = new UploadLogParameter()
+                var uploadParameter = new UploadLogParameter()
                 {
                     userId = UserId,
                     nosName = token == null ? ""  : token.Object,
@@ -262,17 +262,17 @@ namespace RALRITIA.Connection
                     content = userFeedback,
                     fileSize = logFileSize
                 };
-                return session.UploadLog(arg1);
+                return session.UploadLog(uploadParameter);
             }else if(token != null)
             {
-                var arg1 = new UpdateLogParameter()
+                var updateParameter = new UpdateLogParameter()
                 {
                     userLogId = id,
                     nosName = token.Object,
                     fileName = Path.GetFileName(filePath),
                     fileSize = logFileSize
                 };
-                return session.UpdateLog(arg1);
+                return session.UpdateLog(updateParameter);
             }
             return "";
         }
