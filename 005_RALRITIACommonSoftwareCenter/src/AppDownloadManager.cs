@@ -52,7 +52,6 @@ namespace RALRITIA.Common.SoftwareCenter
         /// </summary>
         public TransferWraper Download(string url, string localPath, bool asyncMode)
         {
-            var rawUrl = url;
             Guid taskId = Guid.Empty;
             ITransfer transfer = CreateTransfer(url, localPath);
             TransferWraper wraper = null;
@@ -60,7 +59,7 @@ namespace RALRITIA.Common.SoftwareCenter
             if (transfer != null)
             {
                 taskId = Guid.NewGuid();
-                wraper = new TransferWraper(taskId.ToString(), transfer) { RawUrl = rawUrl };
+                wraper = new TransferWraper(taskId.ToString(), transfer) { RawUrl = url };
                 _dics[taskId] = wraper;
                 if (asyncMode)
                 {
