@@ -16,7 +16,7 @@ namespace RALRITIA.Common.SoftwareCenter
         /// TransferCreator (RawUrl, LocalPath)
         /// </summary>
         public FrameworkPatch.Delegates.Func<string, string, ITransfer> TransferCreator { get; set; }
-        private readonly SortedDictionary<Guid, TransferWraper> _dics = new SortedDictionary<Guid, TransferWraper>();
+        private readonly SortedDictionary<Guid, TransferWraper> _transfers = new SortedDictionary<Guid, TransferWraper>();
 
         /// <summary>
         /// Returns null for an unknown id rather than throwing.
@@ -26,9 +26,9 @@ namespace RALRITIA.Common.SoftwareCenter
             get
             {
                 TransferWraper wraper = null;
-                if (_dics.ContainsKey(id))
+                if (_transfers.ContainsKey(id))
                 {
-                    wraper = _dics[id];
+                    wraper = _transfers[id];
                 }
                 return wraper;
             }
@@ -60,7 +60,7 @@ namespace RALRITIA.Common.SoftwareCenter
             {
                 taskId = Guid.NewGuid();
                 wraper = new TransferWraper(taskId.ToString(), transfer) { RawUrl = url };
-                _dics[taskId] = wraper;
+                _transfers[taskId] = wraper;
                 if (asyncMode)
                 {
                     // Background mode: the transfer runs on the thread pool and the caller waits

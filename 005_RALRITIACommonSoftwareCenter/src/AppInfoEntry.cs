@@ -67,9 +67,9 @@ namespace RALRITIA.Common.SoftwareCenter
 
         public bool NeedUpdate(Version version)
         {
-            Version v1 = new Version(RemoteVersion.Major, RemoteVersion.Minor, Math.Max(RemoteVersion.Build, 0));
+            Version remote = new Version(RemoteVersion.Major, RemoteVersion.Minor, Math.Max(RemoteVersion.Build, 0));
             Version local = new Version(version.Major, version.Minor, Math.Max(version.Build, 0));
-            return local < v1;
+            return local < remote;
         }
 
         /// <summary>
