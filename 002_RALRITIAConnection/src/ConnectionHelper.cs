@@ -240,7 +240,7 @@ namespace RALRITIA.Connection
             }
             else
             {
-                reqLog = new RequestLog(NBSessionContext.BIMURL + apiPath, method, (object)RequestLog.ToStringParameter(parameters), generalHeaders());
+                reqLog = new RequestLog(NBSessionContext.BIMURL + apiPath, method, RequestLog.ToStringParameter(parameters), generalHeaders());
             }
 
             return reqLog;

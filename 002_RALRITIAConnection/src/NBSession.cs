@@ -1896,7 +1896,7 @@ namespace RALRITIA.Connection
             }
             string API = requestAPI.ToString();
 
-            RequestLog reqLog = NBSessionHelper.createRequestLog(API.ToString(), method, paras);
+            RequestLog reqLog = NBSessionHelper.createRequestLog(API, method, paras);
             reqLog.Write();
 
             var response = NBSessionHelper.CreateSyncTask(API, method, paras) as IRestResponse;
