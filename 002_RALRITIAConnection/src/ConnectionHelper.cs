@@ -329,7 +329,7 @@ namespace RALRITIA.Connection
             }
 
             // Any nonzero business code is an error; 0 is the only success value.
-            if ((int)r.code != 0)
+            if (r.code != BIMResponseCode.SUCCESS)
             {
                 throw new BIMException(r);
             }
@@ -385,7 +385,7 @@ namespace RALRITIA.Connection
                 return getResult<T>(response2, apiPath, method, parameters, true);
             }
 
-            if ((int)r.code != 0)
+            if (r.code != BIMResponseCode.SUCCESS)
             {
                 throw new BIMException(r);
             }
@@ -441,7 +441,7 @@ namespace RALRITIA.Connection
                 return getResult<T>(response2, model, apiPath, method, parameters, true);
             }
 
-            if ((int)model.code != 0)
+            if (model.code != BIMResponseCode.SUCCESS)
             {
                 throw new BIMException(model);
             }

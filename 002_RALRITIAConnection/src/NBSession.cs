@@ -1085,7 +1085,7 @@ namespace RALRITIA.Connection
             parameter.Add("resId", resId);
             // Only positive scene values are sent. Other values leave the parameter out, and the
             // same applies to an empty scene id or version id.
-            if (scenes > 0)
+            if (scenes > BIMScene.None)
             {
                 parameter.Add("scenes", ((int)scenes).ToString());
             }
