@@ -33,14 +33,10 @@ namespace RALRITIA.Connection
 
             IDictionary<string, string> headers=headerParams!=null?headerParams:new Dictionary<string, string>();
 
-            DateTime st = DateTime.Now;
             // The as-cast yields null if the client returns something other than an IRestResponse.
-            IRestResponse result= _apiClient.CallApi(path, method, final_dic, post_body, headers,
+            return _apiClient.CallApi(path, method, final_dic, post_body, headers,
                 new Dictionary<string, string>(), new Dictionary<string, FileParameter>(),
                 new Dictionary<string, string>(), contentType) as IRestResponse;
-            DateTime et = DateTime.Now;
-
-            return result;
         }
         private static byte[] URLEncoding(IDictionary<String, String> parameters)
         {

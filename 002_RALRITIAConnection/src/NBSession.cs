@@ -1551,9 +1551,7 @@ namespace RALRITIA.Connection
             var response = NBSessionHelper.CreateSyncTask(API, Method.POST, parameters) as IRestResponse;
             new ResponseLog(reqLog, response).Write();
 
-            var result = NBSessionHelper.getResult<EnterpriseMembers>(response, API, Method.POST, parameters);
-
-            return result;
+            return NBSessionHelper.getResult<EnterpriseMembers>(response, API, Method.POST, parameters);
         }
 
         /// <summary>
@@ -1773,9 +1771,7 @@ namespace RALRITIA.Connection
             var response = NBSessionHelper.CreateSyncTask(api, Method.POST, parameter) as IRestResponse;
             new ResponseLog(reqLog, response).Write();
 
-            SignatureDto result = NBSessionHelper.getResult<SignatureDto>(response, api, Method.POST, parameter);
-
-            return result;
+            return NBSessionHelper.getResult<SignatureDto>(response, api, Method.POST, parameter);
         }
         
         /// <summary>
@@ -1831,8 +1827,7 @@ namespace RALRITIA.Connection
             var response = NBSessionHelper.CreateSyncTask(api, Method.GET, parameter) as IRestResponse;
             new ResponseLog(reqLog, response).Write();
 
-            var result = NBSessionHelper.getResult<SignatureDto[]>(response, api, Method.GET, parameter) ?? new SignatureDto[0];
-            return result;
+            return NBSessionHelper.getResult<SignatureDto[]>(response, api, Method.GET, parameter) ?? new SignatureDto[0];
         }
         public NOSToken GetFileSignatureNOSToken(SigTokenRequest param)
         {

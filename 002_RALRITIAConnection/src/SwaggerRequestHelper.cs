@@ -135,8 +135,7 @@ namespace RALRITIA.Connection
             try
             {
                 // The "as" cast gives null instead of throwing when the type does not match.
-                var deserialize = client.Deserialize(response, typeof(T)) as T;
-                return deserialize;
+                return client.Deserialize(response, typeof(T)) as T;
             }
             catch
             {
