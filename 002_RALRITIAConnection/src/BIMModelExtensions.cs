@@ -207,11 +207,11 @@ namespace RALRITIA.Connection
             {
                 foreach (object att in atts)
                 {
-                    BIMPropertyAttribute obmmAtt = att as BIMPropertyAttribute;
-                    if (obmmAtt != null)
+                    BIMPropertyAttribute propertyAtt = att as BIMPropertyAttribute;
+                    if (propertyAtt != null)
                     {
                         // The level is a bit index: at Level 2 the mask must have bit 4 set.
-                        return ((int)obmmAtt.level & 1 << (int)obj.Level) != 0;
+                        return ((int)propertyAtt.level & 1 << (int)obj.Level) != 0;
                     }
                 }
             }
@@ -234,11 +234,11 @@ namespace RALRITIA.Connection
             {
                 foreach (object att in model_atts)
                 {
-                    BIMModelAttribute obmmAtt = att as BIMModelAttribute;
-                    if (obmmAtt != null)
+                    BIMModelAttribute modelAtt = att as BIMModelAttribute;
+                    if (modelAtt != null)
                     {
                         // A model without per-level checks holds every property only when Full.
-                        if (!obmmAtt.hasLevel)
+                        if (!modelAtt.hasLevel)
                         {
                             return obj.Level == BIMModelLevel.Full;
                         }
@@ -268,10 +268,10 @@ namespace RALRITIA.Connection
             {
                 foreach (object att in model_atts)
                 {
-                    BIMModelAttribute obmmAtt = att as BIMModelAttribute;
-                    if (obmmAtt != null)
+                    BIMModelAttribute modelAtt = att as BIMModelAttribute;
+                    if (modelAtt != null)
                     {
-                        if (!obmmAtt.hasLevel)
+                        if (!modelAtt.hasLevel)
                         {
                             return obj.Level == BIMModelLevel.Full;
                         }
