@@ -164,7 +164,7 @@ namespace RALRITIA.Connection
         /// </summary>
         private static string URLEncoding(IDictionary<string, string> parameters)
         {
-            StringBuilder parameterA = new StringBuilder();
+            StringBuilder query = new StringBuilder();
             // A null or empty dictionary gives an empty string, and the trailing '&' is trimmed
             // only when something was appended.
             if (parameters != null && parameters.Count > 0)
@@ -172,13 +172,13 @@ namespace RALRITIA.Connection
                 foreach (KeyValuePair<string, string> p in parameters)
                 {
                     // Only values are URL-encoded; keys are written as given.
-                    parameterA.AppendFormat("{0}={1}&", p.Key, HttpUtility.UrlEncode(p.Value));
+                    query.AppendFormat("{0}={1}&", p.Key, HttpUtility.UrlEncode(p.Value));
                 }
 
                 // remove last "&"
-                parameterA.Remove(parameterA.Length - 1, 1);
+                query.Remove(query.Length - 1, 1);
             }
-            return parameterA.ToString();
+            return query.ToString();
         }
 
         /// <summary>
@@ -294,10 +294,10 @@ namespace RALRITIA.Connection
         {
             checkHTTPResponse(response);
 
-            ResponseModel r = ResponseModel.Create(response.Content);
+            ResponseModel model = ResponseModel.Create(response.Content);
             // Retries once with the Authorization header. retryLogin=true on the recursive call
             // stops it from looping on a second expiry.
-            if (r.code == BIMResponseCode.SYS_AUTH_LOGIN_EXPIRE && !retryLogin)
+            if (model.code == BIMResponseCode.SYS_AUTH_LOGIN_EXPIRE && !retryLogin)
             {
                 // retry login operation
                 if (!HeartBeatLoop.IsRunning())
@@ -329,9 +329,9 @@ namespace RALRITIA.Connection
             }
 
             // Any nonzero business code is an error; 0 is the only success value.
-            if (r.code != BIMResponseCode.SUCCESS)
+            if (model.code != BIMResponseCode.SUCCESS)
             {
-                throw new BIMException(r);
+                throw new BIMException(model);
             }
 
             return;
@@ -353,9 +353,9 @@ namespace RALRITIA.Connection
         {
             checkHTTPResponse(response);
 
-            ResponseModel r = ResponseModel.Create(response.Content);
+            ResponseModel model = ResponseModel.Create(response.Content);
             // Same single-retry logic as checkResult, then the result field is deserialized as T.
-            if (r.code == BIMResponseCode.SYS_AUTH_LOGIN_EXPIRE && !retryLogin)
+            if (model.code == BIMResponseCode.SYS_AUTH_LOGIN_EXPIRE && !retryLogin)
             {
                 // retry login operation
                 if (!HeartBeatLoop.IsRunning())
@@ -385,9 +385,9 @@ namespace RALRITIA.Connection
                 return getResult<T>(response2, apiPath, method, parameters, true);
             }
 
-            if (r.code != BIMResponseCode.SUCCESS)
+            if (model.code != BIMResponseCode.SUCCESS)
             {
-                throw new BIMException(r);
+                throw new BIMException(model);
             }
 
             return RALRITIA.Connection.ResponseModel<T>.Create(response.Content).result;
@@ -453,14 +453,14 @@ namespace RALRITIA.Connection
         /// Splits a combined Set-Cookie value on ',' and then ';'. Only the first matching
         /// name=value pair in each cookie is kept, and later cookies overwrite earlier ones.
         /// </summary>
-        private static void excuteCookie(string str)
+        private static void excuteCookie(string cookieHeader)
         {
             string access = string.Empty;
             string refresh = string.Empty;
             bool isAccessFinded = false;
             bool isRefreshFinded = false;
 
-            foreach (var item in str.Split(','))
+            foreach (var item in cookieHeader.Split(','))
             {
                 foreach (var cookieItem in item.Split(';'))
                 {

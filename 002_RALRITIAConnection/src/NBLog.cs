@@ -103,18 +103,18 @@ namespace RALRITIA.Connection
             // formatted.
             Dictionary<string, string> filterdParameters = new Dictionary<string, string>(parameter);
 
-            StringBuilder parameterA = new StringBuilder();
+            StringBuilder parameterText = new StringBuilder();
             foreach (KeyValuePair<string, string> p in filterdParameters)
             {
                 // Values are written without URL encoding, unlike URLEncoding; this string is for
                 // the log and the logged URL only.
-                parameterA.AppendFormat("{0}={1}&", p.Key, p.Value);
+                parameterText.AppendFormat("{0}={1}&", p.Key, p.Value);
             }
 
             // remove last "&"
-            parameterA.Remove(parameterA.Length - 1, 1);
+            parameterText.Remove(parameterText.Length - 1, 1);
 
-            return parameterA.ToString();
+            return parameterText.ToString();
         }
 
         /// <summary>
