@@ -164,7 +164,7 @@ namespace RALRITIA.Connection
         /// </summary>
         bool TryLoginSignTool();
         void LogoutSignTool();
-        bool FlowStaticsUpload(List<StaticsModel> ds);
+        bool FlowStaticsUpload(List<StaticsModel> datas);
         List<UserInfoTiny> GetUsersInProcesses(List<string> processIds);
         EnterpriseMembers GetEnterpriseMembers(EnterpriseMembersParam param);
         List<EnterpriseInfoNRole> GetEnterpriseAll(GetEnterpriseAllParam param);
