@@ -1007,26 +1007,26 @@ namespace RALRITIA.Connection
                 {
                     // The search starts one past the opening quote. The position of the closing
                     // quote plus two steps over both the quote and the comma after it.
-                    int value_e = value.IndexOf('"', commaIndex + 1);
-                    var iVal =  value.Substring(commaIndex + 1, value_e - commaIndex - 1);
-                    commaIndex = value_e + 2;
-                    yield return iVal;
+                    int fieldEnd = value.IndexOf('"', commaIndex + 1);
+                    var field =  value.Substring(commaIndex + 1, fieldEnd - commaIndex - 1);
+                    commaIndex = fieldEnd + 2;
+                    yield return field;
                 }
                 else if (type == ',')
                 {
-                    int value_e = value.IndexOf(',', commaIndex);
-                    var iVal =  value.Substring(commaIndex, value_e - commaIndex);
-                    commaIndex = value_e + 1;
-                    yield return iVal;
+                    int fieldEnd = value.IndexOf(',', commaIndex);
+                    var field =  value.Substring(commaIndex, fieldEnd - commaIndex);
+                    commaIndex = fieldEnd + 1;
+                    yield return field;
                 }
                 else
                 {
                     // Last field: it takes everything to the end, and moving one past the length
                     // stops the loop.
-                    int value_e = value.Length;
-                    var iVal =  value.Substring(commaIndex, value_e - commaIndex);
-                    commaIndex = value_e + 1;
-                    yield return iVal;
+                    int fieldEnd = value.Length;
+                    var field =  value.Substring(commaIndex, fieldEnd - commaIndex);
+                    commaIndex = fieldEnd + 1;
+                    yield return field;
                 }
             }
         }
