@@ -444,19 +444,19 @@ namespace RALRITIA.Async
             // The list is copied under the lock and then notified and waited on outside it.
             // OnAsyncFinish needs the same lock to remove finished jobs. All jobs are told to stop
             // before any wait, so they stop in parallel.
-            List<AsyncContext> temp = new List<AsyncContext>();
+            List<AsyncContext> contexts = new List<AsyncContext>();
             lock (_contextList)
             {
-                temp.AddRange(_contextList);
+                contexts.AddRange(_contextList);
             }
 
             // 通知所有后台线程停止执行
-            foreach (AsyncContext context in temp)
+            foreach (AsyncContext context in contexts)
             {
                 context.NotifyStop();
             }
             // 等待所有后台线程停止执行
-            foreach (AsyncContext context in temp)
+            foreach (AsyncContext context in contexts)
             {
                 // Each job gets 20 * 1000 = 20000 ms from the start of its own wait, so 3 slow
                 // jobs can take up to 60 s. The first timeout throws, and later jobs are not

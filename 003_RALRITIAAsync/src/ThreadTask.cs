@@ -856,15 +856,15 @@ namespace RALRITIA.Async
             /// </summary>
             public void Continue()
             {
-                bool isw = false;
+                bool isPaused = false;
                 lock (this.Synchronize)
                 {
                     _continue = true;
-                    isw = _isPause;
+                    isPaused = _isPause;
                 }
                 // Set is called only if a Pause is already waiting; otherwise the _continue flag
                 // alone makes the next Pause return at once.
-                if (isw)
+                if (isPaused)
                 {
                     this.AutoResetEvent.Set();
                 }
