@@ -47,7 +47,7 @@ namespace RALRITIA.Async
         /// With this constructor there is no UI context until OnAppStarted runs. BeginInvokeUI and
         /// InvokeUI need that context first.
         /// </summary>
-        public AsyncManager() : this(null, (WindowsFormsSynchronizationContext)null) { }
+        public AsyncManager() : this(null, null) { }
 
         /// <summary>
         /// The "as" cast keeps only a WindowsFormsSynchronizationContext, and anything else becomes

@@ -22,8 +22,7 @@ namespace RALRITIA.Async
             {
                // Returns a copy taken under the lock, so callers can enumerate it while tasks are
                // added or removed.
-               List<IThreadTask> taskList = new List<IThreadTask>(_taskDic.Values);
-               return taskList.ToArray();
+               return new List<IThreadTask>(_taskDic.Values).ToArray();
             }
          }
       }
