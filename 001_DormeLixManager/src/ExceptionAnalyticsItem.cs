@@ -8,13 +8,13 @@ namespace DormeLixManager
     {
         public readonly Exception Exception;
         public readonly string Name;
-        public readonly bool F;
+        public readonly bool IsFatal;
 
-        public ExceptionAnalyticsItem(Exception exception, string name = "", bool f = false)
+        public ExceptionAnalyticsItem(Exception exception, string name = "", bool isFatal = false)
         {
             this.Exception = exception;
             this.Name = name;
-            this.F = f;
+            this.IsFatal = isFatal;
         }
 
         /// <summary>
@@ -29,21 +29,21 @@ namespace DormeLixManager
                 { "t", "exception" }
             };
 
-            string str = string.Empty;
+            string exd = string.Empty;
 
             if (!string.IsNullOrEmpty(Name))
             {
                 // Drops one space after each line break, then flattens breaks to one line: "a\r\n
                 // b" becomes "a->b".
-                str = string.Format("{0}:{1}", this.Name, this.Exception.ToString().Trim().Replace("\r\n ", "\r\n").Replace('\r', '-').Replace('\n', '>'));
+                exd = string.Format("{0}:{1}", this.Name, this.Exception.ToString().Trim().Replace("\r\n ", "\r\n").Replace('\r', '-').Replace('\n', '>'));
             }
             else
             {
-                str = this.Exception.ToString().Trim().Replace("\r\n ", "\r\n").Replace('\r', '-').Replace('\n', '>');
+                exd = this.Exception.ToString().Trim().Replace("\r\n ", "\r\n").Replace('\r', '-').Replace('\n', '>');
             }
             // Capped at 150 characters, and a Name prefix uses part of that limit.
-            postData.Add("exd", str.Length > 150 ? str.Substring(0, 150) : str);
-            postData.Add("exf", F ? "1" : "0");
+            postData.Add("exd", exd.Length > 150 ? exd.Substring(0, 150) : exd);
+            postData.Add("exf", IsFatal ? "1" : "0");
 
 
             return postData;
