@@ -92,8 +92,7 @@ namespace DormeLixManager
                     // A fresh random number per request makes each request URL differ.
                     postData.Add("z", _random.Next().ToString(CultureInfo.InvariantCulture));
                 }
-                string baseUrl = NBSessionContext.AnalyticsUrl;
-                ApiCall apiCall = new ApiCall(baseUrl);
+                ApiCall apiCall = new ApiCall(NBSessionContext.AnalyticsUrl);
                 apiCall.CallApi("collect", Method.GET, postData, new Dictionary<string, string>(),
                     "application/x-www-form-urlencoded");
             }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Globalization;
-using System.Windows.Forms;
 
 namespace DormeLixManager
 {
@@ -25,8 +24,6 @@ namespace DormeLixManager
         /// </summary>
         protected override Dictionary<string, string> GetData()
         {
-            Screen screen = Screen.PrimaryScreen;
-
             Dictionary<string, string> postData = new Dictionary<string, string>
             {
                 { "t", "event" }

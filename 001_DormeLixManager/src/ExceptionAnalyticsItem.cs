@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Forms;
 
 namespace DormeLixManager
 {
@@ -22,8 +21,6 @@ namespace DormeLixManager
         /// </summary>
         protected override Dictionary<string, string> GetData()
         {
-            Screen screen = Screen.PrimaryScreen;
-
             Dictionary<string, string> postData = new Dictionary<string, string>
             {
                 { "t", "exception" }
