@@ -171,8 +171,7 @@ namespace RALRITIA.UI.Window
                 Hide();
                 try
                 {
-                    string _tmpS = SelectTextInRegion(ref _itemRect);
-                    textBox_item.Text = _tmpS;
+                    textBox_item.Text = SelectTextInRegion(ref _itemRect);
                 }
                 catch(Exception ex)
                 {
@@ -191,8 +190,7 @@ namespace RALRITIA.UI.Window
                 Hide();
                 try
                 {
-                    string _tmpS = SelectTextInRegion(ref _titleRect);
-                    textBox_name.Text = _tmpS;
+                    textBox_name.Text = SelectTextInRegion(ref _titleRect);
                 }
                 catch (Exception ex)
                 {
@@ -211,8 +209,7 @@ namespace RALRITIA.UI.Window
                 Hide();
                 try
                 {
-                    string _tmpS = SelectTextInRegion(ref _numberRect);
-                    textBox_size.Text = _tmpS;
+                    textBox_size.Text = SelectTextInRegion(ref _numberRect);
                 }
                 catch (Exception ex)
                 {
