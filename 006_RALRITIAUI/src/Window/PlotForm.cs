@@ -449,8 +449,8 @@ namespace RALRITIA.UI.Window
         {
             try
             {
-                var names = new string[5];
-                for (int i = 0; i < 5; i++)
+                var names = new string[FileNameFormat.VAR_NUM];
+                for (int i = 0; i < FileNameFormat.VAR_NUM; i++)
                 {
                     var key = _fileNameFormat.GetVarName(i);
                     foreach (var pro in frameBlock.GetType().GetProperties())
@@ -464,7 +464,7 @@ namespace RALRITIA.UI.Window
                                 if (key == dName)
                                 {
                                     names[i] = pro.GetValue(frameBlock, null)?.ToString() ?? string.Empty;
-                                    if (dName == "序号")
+                                    if (dName == FrameBlock.COL_INDEX)
                                     {
                                         // Pads to the digit count of the frame count: with 120
                                         // frames, index 7 becomes "007".
@@ -483,7 +483,7 @@ namespace RALRITIA.UI.Window
                     }
                 }
 
-                for (int i = 0; i < 5; i++)
+                for (int i = 0; i < FileNameFormat.VAR_NUM; i++)
                 {
                     string name = names[i];
                     if (name != null)

@@ -48,7 +48,7 @@ namespace RALRITIA.UI.Window
             // Turns stored numeric placeholders into readable ones, e.g. "{0}_{1}" becomes
             // "{A}_{B}", where A and B are GetVarName(0) and GetVarName(1). Only indices 0 to 4
             // are converted, matching the five combo items.
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < FileNameFormat.VAR_NUM; i++)
             {
                 var varName = _fileNameFormat.GetVarName(i);
                 tempDisplay = tempDisplay.Replace($"{{{i}}}", $"{{{varName}}}");
