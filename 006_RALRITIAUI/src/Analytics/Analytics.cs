@@ -31,7 +31,6 @@ namespace RALRITIA.UI.Analytics
 
         protected override Dictionary<string, string> GetData()
         {
-            var scr = Screen.PrimaryScreen;
             var data = new Dictionary<string, string>
             {
                 {"t", "exception"}
@@ -75,7 +74,6 @@ namespace RALRITIA.UI.Analytics
 
         protected override Dictionary<string, string> GetData()
         {
-            var scr = Screen.PrimaryScreen;
             var data = new Dictionary<string, string>();
             data.Add("t", "event");
             // A key is added only when its value is non-blank after trimming, but the untrimmed
@@ -132,7 +130,6 @@ namespace RALRITIA.UI.Analytics
 
         protected override Dictionary<string, string> GetData()
         {
-            var scr = Screen.PrimaryScreen;
             // The screen name is sent as given, even when null or blank.
             return new Dictionary<string, string>()
             {
