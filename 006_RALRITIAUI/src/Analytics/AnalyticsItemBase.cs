@@ -22,7 +22,7 @@ namespace RALRITIA.UI.Analytics
         {
             // Runs UploadInternal through AsyncManager so the caller does not wait for the
             // request.
-            AsyncManager.Instance.BeginInvoke((Action<AsyncContext>) UploadInternal);
+            AsyncManager.Instance.BeginInvoke(UploadInternal);
         }
 
         public void UploadSync()

@@ -74,7 +74,7 @@ namespace RALRITIA.UI.Window
             // Progress as a fraction from double division, e.g. 25 of 100 gives 0.25; a Totle of 0
             // gives NaN or Infinity rather than throwing.
             // Detection runs in the background; the label is written on the form's thread.
-            UtilityHelper.SafeBeginInvoke(this, () => labMain.Text = string.Format(Properties.Resources.frameReadProgressFormat, (double)args.CurrentIndex / (double)args.Totle, args.ReadedCount));
+            UtilityHelper.SafeBeginInvoke(this, () => labMain.Text = string.Format(Properties.Resources.frameReadProgressFormat, (double)args.CurrentIndex / args.Totle, args.ReadedCount));
             Count = args.ReadedCount;
         }
 
