@@ -108,17 +108,17 @@ namespace RALRITIA.UI.Window
         /// </summary>
         private void comboBox_var_SelectedIndexChanged(object sender, EventArgs e)
         {
-            var var = comboBox_var.SelectedItem as string;
+            var varName = comboBox_var.SelectedItem as string;
             var tempDisplay = textBox_filename.Text;
-            var str = "{" + var + "}";
+            var placeholder = "{" + varName + "}";
 
             if (textBox_filename.SelectionLength == 0)
             {
-                textBox_filename.Text = tempDisplay.Insert(textBox_filename.SelectionStart, str);
+                textBox_filename.Text = tempDisplay.Insert(textBox_filename.SelectionStart, placeholder);
             }
             else
             {
-                textBox_filename.Text = tempDisplay.Substring(0, textBox_filename.SelectionStart) + str + tempDisplay.Substring(textBox_filename.SelectionStart + textBox_filename.SelectionLength);
+                textBox_filename.Text = tempDisplay.Substring(0, textBox_filename.SelectionStart) + placeholder + tempDisplay.Substring(textBox_filename.SelectionStart + textBox_filename.SelectionLength);
             }
         }
 
