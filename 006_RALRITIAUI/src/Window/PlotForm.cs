@@ -44,7 +44,7 @@ namespace RALRITIA.UI.Window
         /// <summary>
         /// Frames that printed successfully in the current batch; emptied when the batch ends.
         /// </summary>
-        private List<FrameBlock> _analyzedBlocks = new List<FrameBlock>();
+        private List<FrameBlock> _printedBlocks = new List<FrameBlock>();
         private IPrinter _printer;
         private IFrameAnalyzer _frameAnalyzer;
         private FileNameFormat _fileNameFormat;
@@ -524,7 +524,7 @@ namespace RALRITIA.UI.Window
             }
             try
             {
-                if (SelectedHasDuFileName())
+                if (SelectedHasDuplicateFileName())
                 {
                     MessageBox.Show(this, "本次打印的图幅存在重复的文件名，请修改后再打印。",
                         "提示",
@@ -556,7 +556,7 @@ namespace RALRITIA.UI.Window
         /// Only checked rows count. Names compare ignoring case, as the file names they become do,
         /// and the first repeat returns true.
         /// </summary>
-        private bool SelectedHasDuFileName()
+        private bool SelectedHasDuplicateFileName()
         {
             List<string> names = new List<string>();
             foreach (DataGridViewRow row in dataGridView_paper.Rows)
@@ -798,15 +798,15 @@ namespace RALRITIA.UI.Window
             dataGridView_paper.Refresh();
             if (arg.Result == PrintResultArg.Status.Success && arg.Block != null)
             {
-                if (!_analyzedBlocks.Contains(arg.Block))
-                    _analyzedBlocks.Add(arg.Block);
+                if (!_printedBlocks.Contains(arg.Block))
+                    _printedBlocks.Add(arg.Block);
             }
 
         }
 
         private void Printer_OnBatchPrintEnd(object sender, EventArgs e)
         {
-            _analyzedBlocks.Clear();
+            _printedBlocks.Clear();
         }
 
         private void SetPlotStatus(int frameIndex, string status)
