@@ -20,13 +20,13 @@ namespace RALRITIA.UI.Analytics
         /// <summary>
         /// 记录是不是致命错误，如果发生了导致 AutoCAD 发生AcadIsDead，请设置此标记
         /// </summary>
-        public readonly bool F;
+        public readonly bool IsFatal;
 
-        public ExceptionAnalyticsItem(Exception exception, string name = "", bool f = false)
+        public ExceptionAnalyticsItem(Exception exception, string name = "", bool isFatal = false)
         {
             Exception = exception;
             Name = name;
-            F = f;
+            IsFatal = isFatal;
         }
 
         protected override Dictionary<string, string> GetData()
@@ -49,8 +49,8 @@ namespace RALRITIA.UI.Analytics
             // Only the first 150 characters are sent, so with a Name prefix less of the exception
             // text fits.
             data.Add("exd", exd.Length > 150 ? exd.Substring(0, 150) : exd);
-            // F is sent as "1" or "0".
-            data.Add("exf", F ? "1" : "0");
+            // IsFatal is sent as "1" or "0".
+            data.Add("exf", IsFatal ? "1" : "0");
             return data;
         }
     }
