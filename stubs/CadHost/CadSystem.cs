@@ -287,9 +287,9 @@ namespace CadHost
         /// <summary>
         /// One file per output path; each frame's result, then the batch's end, are raised.
         /// </summary>
-        public void Print(List<PlotRequest> frameBlock, string deviceName, string styleSheet)
+        public void Print(List<PlotRequest> requests, string deviceName, string styleSheet)
         {
-            foreach (var request in frameBlock)
+            foreach (var request in requests)
             {
                 var arg = new PrintResultArg { Block = request.FrameBlock, Result = PrintResultArg.Status.Success };
                 try
@@ -310,11 +310,11 @@ namespace CadHost
         /// <summary>
         /// Writes the preview the way printing would, into a preview folder of the temp folder.
         /// </summary>
-        public void Preview(List<PlotRequest> frameBlock, string deviceName, string styleSheet)
+        public void Preview(List<PlotRequest> requests, string deviceName, string styleSheet)
         {
             PreviewFiles.Clear();
             var dir = Path.Combine(Path.GetTempPath(), "CadHost-preview");
-            foreach (var request in frameBlock)
+            foreach (var request in requests)
                 foreach (var path in request.OutPaths)
                     PreviewFiles.Add(Plot(request.FrameBlock, deviceName, styleSheet, Path.Combine(dir, Path.GetFileName(path))));
             Console("打印预览：{0}", string.Join(", ", PreviewFiles));

@@ -18,9 +18,9 @@ namespace DormeLix.Presenter.Interface
         /// </summary>
         void Print(FrameBlock frameBlock, string deviceName, string styleSheet, string outPath);
 
-        void Print(List<PlotRequest> frameBlock, string deviceName, string styleSheet);
+        void Print(List<PlotRequest> requests, string deviceName, string styleSheet);
 
-        void Preview(List<PlotRequest> frameBlock, string deviceName, string styleSheet);
+        void Preview(List<PlotRequest> requests, string deviceName, string styleSheet);
     }
 
     public delegate void OnPrintEndEventHandler(object sender, PrintResultArg arg);
