@@ -10,13 +10,13 @@ namespace RALRITIA.UI.Window
         private System.ComponentModel.IContainer components = null;
 
         private System.Windows.Forms.DataGridView dataGridView_paper;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label label_device;
         private System.Windows.Forms.ComboBox comboBox_device;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label label_count;
         private System.Windows.Forms.NumericUpDown numericUpDown_count;
-        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.Label label_style;
         private System.Windows.Forms.ComboBox comboBox_style;
-        private System.Windows.Forms.Label label4;
+        private System.Windows.Forms.Label label_outDir;
         private System.Windows.Forms.TextBox textBox_outDir;
         private System.Windows.Forms.Button button_select;
         private System.Windows.Forms.Button button_setFilename;
@@ -56,13 +56,13 @@ namespace RALRITIA.UI.Window
         private void InitializeComponent()
         {
             this.dataGridView_paper = new System.Windows.Forms.DataGridView();
-            this.label1 = new System.Windows.Forms.Label();
+            this.label_device = new System.Windows.Forms.Label();
             this.comboBox_device = new System.Windows.Forms.ComboBox();
-            this.label2 = new System.Windows.Forms.Label();
+            this.label_count = new System.Windows.Forms.Label();
             this.numericUpDown_count = new System.Windows.Forms.NumericUpDown();
-            this.label3 = new System.Windows.Forms.Label();
+            this.label_style = new System.Windows.Forms.Label();
             this.comboBox_style = new System.Windows.Forms.ComboBox();
-            this.label4 = new System.Windows.Forms.Label();
+            this.label_outDir = new System.Windows.Forms.Label();
             this.textBox_outDir = new System.Windows.Forms.TextBox();
             this.button_select = new System.Windows.Forms.Button();
             this.button_setFilename = new System.Windows.Forms.Button();
@@ -101,16 +101,16 @@ namespace RALRITIA.UI.Window
             this.dataGridView_paper.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridView_paper_CellEndEdit);
             this.dataGridView_paper.CellMouseDoubleClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dataGridView_paper_CellMouseDoubleClick);
             // 
-            // label1
+            // label_device
             // 
-            this.label1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.label1.Location = new System.Drawing.Point(0, 0);
-            this.label1.Margin = new System.Windows.Forms.Padding(0);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(100, 30);
-            this.label1.TabIndex = 0;
-            this.label1.Text = "打印格式";
-            this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.label_device.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.label_device.Location = new System.Drawing.Point(0, 0);
+            this.label_device.Margin = new System.Windows.Forms.Padding(0);
+            this.label_device.Name = "label_device";
+            this.label_device.Size = new System.Drawing.Size(100, 30);
+            this.label_device.TabIndex = 0;
+            this.label_device.Text = "打印格式";
+            this.label_device.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
             // comboBox_device
             // 
@@ -125,17 +125,17 @@ namespace RALRITIA.UI.Window
             this.comboBox_device.TabIndex = 1;
             this.comboBox_device.MouseHover += new System.EventHandler(this.comboBox_device_MouseHover);
             // 
-            // label2
+            // label_count
             // 
-            this.label2.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.label2.Location = new System.Drawing.Point(510, 0);
-            this.label2.Margin = new System.Windows.Forms.Padding(0);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(100, 30);
-            this.label2.TabIndex = 5;
-            this.label2.Text = "打印份数";
-            this.label2.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.label2.Visible = false;
+            this.label_count.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.label_count.Location = new System.Drawing.Point(510, 0);
+            this.label_count.Margin = new System.Windows.Forms.Padding(0);
+            this.label_count.Name = "label_count";
+            this.label_count.Size = new System.Drawing.Size(100, 30);
+            this.label_count.TabIndex = 5;
+            this.label_count.Text = "打印份数";
+            this.label_count.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.label_count.Visible = false;
             // 
             // numericUpDown_count
             // 
@@ -161,16 +161,16 @@ namespace RALRITIA.UI.Window
             0});
             this.numericUpDown_count.Visible = false;
             // 
-            // label3
+            // label_style
             // 
-            this.label3.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.label3.Location = new System.Drawing.Point(250, 0);
-            this.label3.Margin = new System.Windows.Forms.Padding(0);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(100, 30);
-            this.label3.TabIndex = 2;
-            this.label3.Text = "打印样式";
-            this.label3.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.label_style.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.label_style.Location = new System.Drawing.Point(250, 0);
+            this.label_style.Margin = new System.Windows.Forms.Padding(0);
+            this.label_style.Name = "label_style";
+            this.label_style.Size = new System.Drawing.Size(100, 30);
+            this.label_style.TabIndex = 2;
+            this.label_style.Text = "打印样式";
+            this.label_style.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
             // comboBox_style
             // 
@@ -182,16 +182,16 @@ namespace RALRITIA.UI.Window
             this.comboBox_style.Size = new System.Drawing.Size(94, 20);
             this.comboBox_style.TabIndex = 3;
             // 
-            // label4
+            // label_outDir
             // 
-            this.label4.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.label4.Location = new System.Drawing.Point(0, 30);
-            this.label4.Margin = new System.Windows.Forms.Padding(0);
-            this.label4.Name = "label4";
-            this.label4.Size = new System.Drawing.Size(100, 30);
-            this.label4.TabIndex = 7;
-            this.label4.Text = "输出路径";
-            this.label4.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.label_outDir.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.label_outDir.Location = new System.Drawing.Point(0, 30);
+            this.label_outDir.Margin = new System.Windows.Forms.Padding(0);
+            this.label_outDir.Name = "label_outDir";
+            this.label_outDir.Size = new System.Drawing.Size(100, 30);
+            this.label_outDir.TabIndex = 7;
+            this.label_outDir.Text = "输出路径";
+            this.label_outDir.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
             // textBox_outDir
             // 
@@ -341,13 +341,13 @@ namespace RALRITIA.UI.Window
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 120F));
             this.tableLayoutPanel1.Controls.Add(this.button_select, 4, 1);
             this.tableLayoutPanel1.Controls.Add(this.textBox_outDir, 1, 1);
-            this.tableLayoutPanel1.Controls.Add(this.label4, 0, 1);
-            this.tableLayoutPanel1.Controls.Add(this.label1, 0, 0);
+            this.tableLayoutPanel1.Controls.Add(this.label_outDir, 0, 1);
+            this.tableLayoutPanel1.Controls.Add(this.label_device, 0, 0);
             this.tableLayoutPanel1.Controls.Add(this.comboBox_device, 1, 0);
-            this.tableLayoutPanel1.Controls.Add(this.label3, 2, 0);
+            this.tableLayoutPanel1.Controls.Add(this.label_style, 2, 0);
             this.tableLayoutPanel1.Controls.Add(this.comboBox_style, 3, 0);
             this.tableLayoutPanel1.Controls.Add(this.numericUpDown_count, 6, 0);
-            this.tableLayoutPanel1.Controls.Add(this.label2, 5, 0);
+            this.tableLayoutPanel1.Controls.Add(this.label_count, 5, 0);
             this.tableLayoutPanel1.Controls.Add(this.btnStyleEdit, 4, 0);
             this.tableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayoutPanel1.Location = new System.Drawing.Point(3, 3);

@@ -86,10 +86,10 @@ namespace RALRITIA.UI.Window
         private void Init()
         {
             Text = string.Format("{0}-{1}", Properties.Resources.main_menu_name, Properties.Resources.plot);
-            label1.Text = Properties.Resources.plotDevice;
-            label2.Text = Properties.Resources.plotCount;
-            label3.Text = Properties.Resources.plotStyle;
-            label4.Text = Properties.Resources.plotDir;
+            label_device.Text = Properties.Resources.plotDevice;
+            label_count.Text = Properties.Resources.plotCount;
+            label_style.Text = Properties.Resources.plotStyle;
+            label_outDir.Text = Properties.Resources.plotDir;
             button_select.Text = Properties.Resources.select;
             button_setFilename.Text = Properties.Resources.printSetting;
             btnBuildFrameTable.Text = Properties.Resources.build_frame_table;
