@@ -34,9 +34,9 @@ namespace RALRITIA.UI.Window
             //控件设置文字
             label_newFrame.Text = Resources.newFrame;
             button_OK.Text = Resources.confirm;
-            label2.Text = Resources.paperScale;
-            label3.Text = Resources.rotate;
-            label4.Text = Resources.degree;
+            label_scale.Text = Resources.paperScale;
+            label_rotation.Text = Resources.rotate;
+            label_degree.Text = Resources.degree;
 
 
             //初始化角度
@@ -378,14 +378,14 @@ namespace RALRITIA.UI.Window
         #region 控件
         private IContainer components;
         private ListBox listBox_frames;
-        private Label label1;
+        private Label label_newFrameHint;
         private Label label_newFrame;
         private Button button_OK;
         private TableLayoutPanel pnlMain;
-        private Label label2;
-        private Label label3;
+        private Label label_scale;
+        private Label label_rotation;
         private NumericUpDown numericUpDown_scale;
-        private Label label4;
+        private Label label_degree;
         private ComboBox comboBox_degree;
         private FlowLayoutPanel flowLayoutPanel1;
         private CheckBox chkCustom;
@@ -413,14 +413,14 @@ namespace RALRITIA.UI.Window
             删除图幅ToolStripMenuItem = new ToolStripMenuItem();
             标准图幅尺寸计算方式ToolStripMenuItem = new ToolStripMenuItem();
             cmbStandardFrameSizeCalcMode = new ToolStripComboBox();
-            label1 = new Label();
+            label_newFrameHint = new Label();
             label_newFrame = new Label();
             button_OK = new Button();
             pnlMain = new TableLayoutPanel();
-            label2 = new Label();
-            label3 = new Label();
+            label_scale = new Label();
+            label_rotation = new Label();
             numericUpDown_scale = new NumericUpDown();
-            label4 = new Label();
+            label_degree = new Label();
             comboBox_degree = new ComboBox();
             flowLayoutPanel1 = new FlowLayoutPanel();
             chkCustom = new CheckBox();
@@ -476,17 +476,17 @@ namespace RALRITIA.UI.Window
             cmbStandardFrameSizeCalcMode.Size = new System.Drawing.Size(121, 25);
             cmbStandardFrameSizeCalcMode.SelectedIndexChanged += cmbStandardFrameSizeCalcMode_SelectedIndexChanged;
             // 
-            // label1
+            // label_newFrameHint
             // 
-            pnlMain.SetColumnSpan(label1, 3);
-            label1.Dock = DockStyle.Fill;
-            label1.Location = new System.Drawing.Point(3, 378);
-            label1.Margin = new Padding(3, 0, 0, 0);
-            label1.Name = "label1";
-            label1.Size = new System.Drawing.Size(247, 30);
-            label1.TabIndex = 2;
-            label1.Text = "列表中没有想要的图幅？点击";
-            label1.TextAlign = System.Drawing.ContentAlignment.TopRight;
+            pnlMain.SetColumnSpan(label_newFrameHint, 3);
+            label_newFrameHint.Dock = DockStyle.Fill;
+            label_newFrameHint.Location = new System.Drawing.Point(3, 378);
+            label_newFrameHint.Margin = new Padding(3, 0, 0, 0);
+            label_newFrameHint.Name = "label_newFrameHint";
+            label_newFrameHint.Size = new System.Drawing.Size(247, 30);
+            label_newFrameHint.TabIndex = 2;
+            label_newFrameHint.Text = "列表中没有想要的图幅？点击";
+            label_newFrameHint.TextAlign = System.Drawing.ContentAlignment.TopRight;
             // 
             // label_newFrame
             // 
@@ -519,12 +519,12 @@ namespace RALRITIA.UI.Window
             pnlMain.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 40F));
             pnlMain.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
             pnlMain.Controls.Add(listBox_frames, 0, 1);
-            pnlMain.Controls.Add(label1, 0, 2);
-            pnlMain.Controls.Add(label2, 0, 3);
-            pnlMain.Controls.Add(label3, 0, 4);
+            pnlMain.Controls.Add(label_newFrameHint, 0, 2);
+            pnlMain.Controls.Add(label_scale, 0, 3);
+            pnlMain.Controls.Add(label_rotation, 0, 4);
             pnlMain.Controls.Add(numericUpDown_scale, 1, 3);
             pnlMain.Controls.Add(label_newFrame, 3, 2);
-            pnlMain.Controls.Add(label4, 2, 4);
+            pnlMain.Controls.Add(label_degree, 2, 4);
             pnlMain.Controls.Add(comboBox_degree, 1, 4);
             pnlMain.Controls.Add(flowLayoutPanel1, 1, 0);
             pnlMain.Controls.Add(button_OK, 3, 4);
@@ -540,25 +540,25 @@ namespace RALRITIA.UI.Window
             pnlMain.Size = new System.Drawing.Size(332, 468);
             pnlMain.TabIndex = 0;
             // 
-            // label2
+            // label_scale
             // 
-            label2.Dock = DockStyle.Fill;
-            label2.Location = new System.Drawing.Point(3, 408);
-            label2.Name = "label2";
-            label2.Size = new System.Drawing.Size(114, 30);
-            label2.TabIndex = 4;
-            label2.Text = "图纸比例 1:";
-            label2.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            label_scale.Dock = DockStyle.Fill;
+            label_scale.Location = new System.Drawing.Point(3, 408);
+            label_scale.Name = "label_scale";
+            label_scale.Size = new System.Drawing.Size(114, 30);
+            label_scale.TabIndex = 4;
+            label_scale.Text = "图纸比例 1:";
+            label_scale.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
-            // label3
+            // label_rotation
             // 
-            label3.Dock = DockStyle.Fill;
-            label3.Location = new System.Drawing.Point(3, 438);
-            label3.Name = "label3";
-            label3.Size = new System.Drawing.Size(114, 30);
-            label3.TabIndex = 6;
-            label3.Text = "旋转";
-            label3.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            label_rotation.Dock = DockStyle.Fill;
+            label_rotation.Location = new System.Drawing.Point(3, 438);
+            label_rotation.Name = "label_rotation";
+            label_rotation.Size = new System.Drawing.Size(114, 30);
+            label_rotation.TabIndex = 6;
+            label_rotation.Text = "旋转";
+            label_rotation.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
             // numericUpDown_scale
             // 
@@ -571,16 +571,16 @@ namespace RALRITIA.UI.Window
             numericUpDown_scale.TabIndex = 5;
             numericUpDown_scale.Value = new decimal(new int[] { 100, 0, 0, 0 });
             // 
-            // label4
+            // label_degree
             // 
-            label4.Anchor = AnchorStyles.Left;
-            label4.AutoSize = true;
-            label4.Location = new System.Drawing.Point(213, 447);
-            label4.Name = "label4";
-            label4.Size = new System.Drawing.Size(17, 12);
-            label4.TabIndex = 8;
-            label4.Text = "度";
-            label4.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            label_degree.Anchor = AnchorStyles.Left;
+            label_degree.AutoSize = true;
+            label_degree.Location = new System.Drawing.Point(213, 447);
+            label_degree.Name = "label_degree";
+            label_degree.Size = new System.Drawing.Size(17, 12);
+            label_degree.TabIndex = 8;
+            label_degree.Text = "度";
+            label_degree.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // comboBox_degree
             // 
