@@ -248,12 +248,12 @@ namespace RALRITIA.Tests
             Answer("-2000,30000");
             Answer("-500,36000");
             Ui.Done(pick);
-            pick = Click(region, "button_size");
+            pick = Click(region, "button_number");
             Answer("-2000,41500");
             Answer("-500,36000");
             Ui.Done(pick);
             Assert.Equal("一层平面图", Text(region, "textBox_name"));
-            Assert.Equal("建施-01", Text(region, "textBox_size"));
+            Assert.Equal("建施-01", Text(region, "textBox_number"));
             pick = Click(region, "button_name"); // a second pick, cancelled, keeps the first region
             Answer(null);
             Ui.Done(pick);
@@ -294,7 +294,7 @@ namespace RALRITIA.Tests
             Answer("0,0");
             var region = WaitOpen<SelectRegionForm>();
             Assert.Equal("一层平面图", Text(region, "textBox_name"));
-            Assert.Equal("", Text(region, "textBox_size"));
+            Assert.Equal("", Text(region, "textBox_number"));
             Click(region, "button_cancel");
             Answer("0,2000");
             Answer(null);

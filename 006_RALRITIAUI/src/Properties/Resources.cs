@@ -40,9 +40,9 @@ namespace RALRITIA.UI.Properties
         public static string rotate => "旋转";
         public static string degree => "度";
         public static string selectFrame => "选择图幅";
-        public static string selectNameAndSize => "设置图名图号";
+        public static string selectNameAndNumber => "设置图名图号";
         public static string selectNameRegion => "设置图名区域";
-        public static string selectSizeRegion => "设置图号区域";
+        public static string selectNumberRegion => "设置图号区域";
         public static string selectRegionComment => "说明：在图纸中框选子项、图名、图号的区域，打印时可以自动命名。";
         public static string rightClickWhenDisabled => "（关闭后可以右击图框打开设置）";
         public static string selectRegion => "框选";

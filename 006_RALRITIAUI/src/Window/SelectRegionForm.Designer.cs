@@ -20,9 +20,9 @@ namespace RALRITIA.UI.Window
             this.label1 = new System.Windows.Forms.Label();
             this.label2 = new System.Windows.Forms.Label();
             this.textBox_name = new System.Windows.Forms.TextBox();
-            this.textBox_size = new System.Windows.Forms.TextBox();
+            this.textBox_number = new System.Windows.Forms.TextBox();
             this.button_name = new System.Windows.Forms.Button();
-            this.button_size = new System.Windows.Forms.Button();
+            this.button_number = new System.Windows.Forms.Button();
             this.labtRegionComment = new System.Windows.Forms.Label();
             this.labSplit = new System.Windows.Forms.Label();
             this.checkBox_neverPopup = new System.Windows.Forms.CheckBox();
@@ -67,16 +67,16 @@ namespace RALRITIA.UI.Window
             this.textBox_name.Size = new System.Drawing.Size(318, 21);
             this.textBox_name.TabIndex = 4;
             // 
-            // textBox_size
+            // textBox_number
             // 
-            this.tableLayoutPanel1.SetColumnSpan(this.textBox_size, 2);
-            this.textBox_size.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.textBox_size.Enabled = false;
-            this.textBox_size.Location = new System.Drawing.Point(123, 65);
-            this.textBox_size.Margin = new System.Windows.Forms.Padding(3, 5, 3, 5);
-            this.textBox_size.Name = "textBox_size";
-            this.textBox_size.Size = new System.Drawing.Size(318, 21);
-            this.textBox_size.TabIndex = 7;
+            this.tableLayoutPanel1.SetColumnSpan(this.textBox_number, 2);
+            this.textBox_number.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.textBox_number.Enabled = false;
+            this.textBox_number.Location = new System.Drawing.Point(123, 65);
+            this.textBox_number.Margin = new System.Windows.Forms.Padding(3, 5, 3, 5);
+            this.textBox_number.Name = "textBox_number";
+            this.textBox_number.Size = new System.Drawing.Size(318, 21);
+            this.textBox_number.TabIndex = 7;
             // 
             // button_name
             // 
@@ -88,15 +88,15 @@ namespace RALRITIA.UI.Window
             this.button_name.UseVisualStyleBackColor = true;
             this.button_name.Click += new System.EventHandler(this.button_name_Click);
             // 
-            // button_size
+            // button_number
             // 
-            this.button_size.Location = new System.Drawing.Point(447, 63);
-            this.button_size.Name = "button_size";
-            this.button_size.Size = new System.Drawing.Size(74, 24);
-            this.button_size.TabIndex = 8;
-            this.button_size.Text = "框选";
-            this.button_size.UseVisualStyleBackColor = true;
-            this.button_size.Click += new System.EventHandler(this.button_size_Click);
+            this.button_number.Location = new System.Drawing.Point(447, 63);
+            this.button_number.Name = "button_number";
+            this.button_number.Size = new System.Drawing.Size(74, 24);
+            this.button_number.TabIndex = 8;
+            this.button_number.Text = "框选";
+            this.button_number.UseVisualStyleBackColor = true;
+            this.button_number.Click += new System.EventHandler(this.button_number_Click);
             // 
             // labtRegionComment
             // 
@@ -162,9 +162,9 @@ namespace RALRITIA.UI.Window
             this.tableLayoutPanel1.Controls.Add(this.labClickWhenDisabled, 0, 6);
             this.tableLayoutPanel1.Controls.Add(this.textBox_name, 1, 1);
             this.tableLayoutPanel1.Controls.Add(this.button_name, 3, 1);
-            this.tableLayoutPanel1.Controls.Add(this.button_size, 3, 2);
+            this.tableLayoutPanel1.Controls.Add(this.button_number, 3, 2);
             this.tableLayoutPanel1.Controls.Add(this.checkBox_neverPopup, 0, 5);
-            this.tableLayoutPanel1.Controls.Add(this.textBox_size, 1, 2);
+            this.tableLayoutPanel1.Controls.Add(this.textBox_number, 1, 2);
             this.tableLayoutPanel1.Controls.Add(this.labSplit, 0, 4);
             this.tableLayoutPanel1.Controls.Add(this.label2, 0, 2);
             this.tableLayoutPanel1.Controls.Add(this.labtRegionComment, 0, 3);
@@ -251,9 +251,9 @@ namespace RALRITIA.UI.Window
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.TextBox textBox_name;
-        private System.Windows.Forms.TextBox textBox_size;
+        private System.Windows.Forms.TextBox textBox_number;
         private System.Windows.Forms.Button button_name;
-        private System.Windows.Forms.Button button_size;
+        private System.Windows.Forms.Button button_number;
         private System.Windows.Forms.Label labtRegionComment;
         private System.Windows.Forms.Label labSplit;
         private System.Windows.Forms.CheckBox checkBox_neverPopup;

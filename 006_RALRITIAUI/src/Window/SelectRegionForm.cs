@@ -60,13 +60,13 @@ namespace RALRITIA.UI.Window
 
         private void Init()
         {
-            Text = $"{Properties.Resources.main_menu_name}-{Properties.Resources.selectNameAndSize}";
+            Text = $"{Properties.Resources.main_menu_name}-{Properties.Resources.selectNameAndNumber}";
             label1.Text = Properties.Resources.selectNameRegion;
-            label2.Text = Properties.Resources.selectSizeRegion;
+            label2.Text = Properties.Resources.selectNumberRegion;
             labtRegionComment.Text = Properties.Resources.selectRegionComment;
             labClickWhenDisabled.Text = Properties.Resources.rightClickWhenDisabled;
             button_name.Text = Properties.Resources.selectRegion;
-            button_size.Text = Properties.Resources.selectRegion;
+            button_number.Text = Properties.Resources.selectRegion;
             button_ok.Text = Properties.Resources.confirm;
             button_cancel.Text = Properties.Resources.notToday;
             checkBox_neverPopup.Text = Properties.Resources.neverPopup;
@@ -133,7 +133,7 @@ namespace RALRITIA.UI.Window
                 {
                     var numberRect = frame.GetNumberRect(_frameRect, _rotation);
                     var numberText = DormeLix.Presenter.Entity.TextDataHelper.ConvertToOneString(_database.SelectTextsInView(numberRect.LeftBottom, numberRect.RightTop), _rotation);
-                    textBox_size.Text = numberText;
+                    textBox_number.Text = numberText;
                 }
             }
             catch(Exception ex)
@@ -202,14 +202,14 @@ namespace RALRITIA.UI.Window
             }
         }
 
-        private void button_size_Click(object sender, EventArgs e)
+        private void button_number_Click(object sender, EventArgs e)
         {
             using (_database.CreateUserInteraction(this))
             {
                 Hide();
                 try
                 {
-                    textBox_size.Text = SelectTextInRegion(ref _numberRect);
+                    textBox_number.Text = SelectTextInRegion(ref _numberRect);
                 }
                 catch (Exception ex)
                 {
