@@ -17,8 +17,8 @@ namespace RALRITIA.UI.Window
 
         private void InitializeComponent()
         {
-            this.label1 = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
+            this.label_name = new System.Windows.Forms.Label();
+            this.label_number = new System.Windows.Forms.Label();
             this.textBox_name = new System.Windows.Forms.TextBox();
             this.textBox_number = new System.Windows.Forms.TextBox();
             this.button_name = new System.Windows.Forms.Button();
@@ -32,29 +32,29 @@ namespace RALRITIA.UI.Window
             this.labClickWhenDisabled = new System.Windows.Forms.Label();
             this.button_item = new System.Windows.Forms.Button();
             this.textBox_item = new System.Windows.Forms.TextBox();
-            this.label3 = new System.Windows.Forms.Label();
+            this.label_item = new System.Windows.Forms.Label();
             this.tableLayoutPanel1.SuspendLayout();
             this.SuspendLayout();
             // 
-            // label1
+            // label_name
             // 
-            this.label1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.label1.Location = new System.Drawing.Point(3, 30);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(114, 30);
-            this.label1.TabIndex = 3;
-            this.label1.Text = "设置图名区域";
-            this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.label_name.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.label_name.Location = new System.Drawing.Point(3, 30);
+            this.label_name.Name = "label_name";
+            this.label_name.Size = new System.Drawing.Size(114, 30);
+            this.label_name.TabIndex = 3;
+            this.label_name.Text = "设置图名区域";
+            this.label_name.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
-            // label2
+            // label_number
             // 
-            this.label2.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.label2.Location = new System.Drawing.Point(3, 60);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(114, 30);
-            this.label2.TabIndex = 6;
-            this.label2.Text = "设置图号区域";
-            this.label2.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.label_number.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.label_number.Location = new System.Drawing.Point(3, 60);
+            this.label_number.Name = "label_number";
+            this.label_number.Size = new System.Drawing.Size(114, 30);
+            this.label_number.TabIndex = 6;
+            this.label_number.Text = "设置图号区域";
+            this.label_number.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
             // textBox_name
             // 
@@ -158,7 +158,7 @@ namespace RALRITIA.UI.Window
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 80F));
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 80F));
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-            this.tableLayoutPanel1.Controls.Add(this.label1, 0, 1);
+            this.tableLayoutPanel1.Controls.Add(this.label_name, 0, 1);
             this.tableLayoutPanel1.Controls.Add(this.labClickWhenDisabled, 0, 6);
             this.tableLayoutPanel1.Controls.Add(this.textBox_name, 1, 1);
             this.tableLayoutPanel1.Controls.Add(this.button_name, 3, 1);
@@ -166,11 +166,11 @@ namespace RALRITIA.UI.Window
             this.tableLayoutPanel1.Controls.Add(this.checkBox_neverPopup, 0, 5);
             this.tableLayoutPanel1.Controls.Add(this.textBox_number, 1, 2);
             this.tableLayoutPanel1.Controls.Add(this.labSplit, 0, 4);
-            this.tableLayoutPanel1.Controls.Add(this.label2, 0, 2);
+            this.tableLayoutPanel1.Controls.Add(this.label_number, 0, 2);
             this.tableLayoutPanel1.Controls.Add(this.labtRegionComment, 0, 3);
             this.tableLayoutPanel1.Controls.Add(this.button_item, 3, 0);
             this.tableLayoutPanel1.Controls.Add(this.textBox_item, 1, 0);
-            this.tableLayoutPanel1.Controls.Add(this.label3, 0, 0);
+            this.tableLayoutPanel1.Controls.Add(this.label_item, 0, 0);
             this.tableLayoutPanel1.Controls.Add(this.button_cancel, 2, 8);
             this.tableLayoutPanel1.Controls.Add(this.button_ok, 3, 8);
             this.tableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -222,15 +222,15 @@ namespace RALRITIA.UI.Window
             this.textBox_item.Size = new System.Drawing.Size(318, 21);
             this.textBox_item.TabIndex = 1;
             // 
-            // label3
+            // label_item
             // 
-            this.label3.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.label3.Location = new System.Drawing.Point(3, 0);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(114, 30);
-            this.label3.TabIndex = 0;
-            this.label3.Text = "设置子项区域";
-            this.label3.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.label_item.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.label_item.Location = new System.Drawing.Point(3, 0);
+            this.label_item.Name = "label_item";
+            this.label_item.Size = new System.Drawing.Size(114, 30);
+            this.label_item.TabIndex = 0;
+            this.label_item.Text = "设置子项区域";
+            this.label_item.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
             // SelectRegionForm
             // 
@@ -248,8 +248,8 @@ namespace RALRITIA.UI.Window
 
         #endregion
 
-        private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label label_name;
+        private System.Windows.Forms.Label label_number;
         private System.Windows.Forms.TextBox textBox_name;
         private System.Windows.Forms.TextBox textBox_number;
         private System.Windows.Forms.Button button_name;
@@ -262,7 +262,7 @@ namespace RALRITIA.UI.Window
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
         private System.Windows.Forms.Button button_item;
         private System.Windows.Forms.TextBox textBox_item;
-        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.Label label_item;
         private System.Windows.Forms.Label labClickWhenDisabled;
     }
 }

@@ -61,8 +61,8 @@ namespace RALRITIA.UI.Window
         private void Init()
         {
             Text = $"{Properties.Resources.main_menu_name}-{Properties.Resources.selectNameAndNumber}";
-            label1.Text = Properties.Resources.selectNameRegion;
-            label2.Text = Properties.Resources.selectNumberRegion;
+            label_name.Text = Properties.Resources.selectNameRegion;
+            label_number.Text = Properties.Resources.selectNumberRegion;
             labtRegionComment.Text = Properties.Resources.selectRegionComment;
             labClickWhenDisabled.Text = Properties.Resources.rightClickWhenDisabled;
             button_name.Text = Properties.Resources.selectRegion;
