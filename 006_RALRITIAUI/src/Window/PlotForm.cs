@@ -292,8 +292,7 @@ namespace RALRITIA.UI.Window
             }
             else
             {
-                string userdeskop = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
-                textBox_outDir.Text = Path.Combine(userdeskop, "Plot");
+                textBox_outDir.Text = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop), "Plot");
             }
         }
 
@@ -323,8 +322,7 @@ namespace RALRITIA.UI.Window
                     }
                     else
                     {
-                        var name = ComputeFileNameByFormat(orderFrameBlocks[i], orderFrameBlocks.Count);
-                        orderFrameBlocks[i].FileName = name;
+                        orderFrameBlocks[i].FileName = ComputeFileNameByFormat(orderFrameBlocks[i], orderFrameBlocks.Count);
                     }
                 }
                 else
@@ -1077,8 +1075,7 @@ namespace RALRITIA.UI.Window
         {
             if (e.ColumnIndex < 0 || e.RowIndex < 0)
                 return;
-            var cell = dataGridView_paper.Rows[e.RowIndex].Cells["Index"];
-            var frameIndex = (int) cell.Value;
+            var frameIndex = (int) dataGridView_paper.Rows[e.RowIndex].Cells["Index"].Value;
             var block = _frameBlocks.FirstOrDefault(f => f.Index == frameIndex);
             if (block != null)
             {

@@ -52,10 +52,9 @@ namespace RALRITIA.UI.Window
             Text = $"{Resources.main_menu_name}-{Resources.selectFrame}";
 
             _frameCollection.ReadFromFile();
-            int pscale = NBSettings.Instance.PaperScale;
             // NumericUpDown throws if the stored value falls outside Minimum to Maximum (0 to
             // 10000 as designed).
-            numericUpDown_scale.Value = pscale;
+            numericUpDown_scale.Value = NBSettings.Instance.PaperScale;
 
             chkStandard.Checked = NBSettings.Instance.StandardFrame;
             chkCustom.Checked = NBSettings.Instance.CustomFrame;
@@ -125,8 +124,7 @@ namespace RALRITIA.UI.Window
                 paperW, paperH);
 
             #region set parameters
-            var mouseScreenP = Control.MousePosition;
-            Point3D ucsCenter = _database.ScreenToWCS(mouseScreenP);
+            Point3D ucsCenter = _database.ScreenToWCS(Control.MousePosition);
 
             // The drag rectangle is the paper size times the scale. For example, 420 x 297 at
             // scale 100 drags a 42000 x 29700 rectangle.
