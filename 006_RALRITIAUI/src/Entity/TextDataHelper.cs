@@ -18,11 +18,11 @@ namespace DormeLix.Presenter.Entity
             var dictionary = LineTexts(RotateBack(texts, rotation));
             var result = string.Empty;
 
-            foreach (var pair in dictionary.Reverse())
+            foreach (var line in dictionary.Reverse())
             {
-                foreach (var pair2 in pair.Value)
+                foreach (var text in line.Value)
                 {
-                    result += pair2.Value.Text;
+                    result += text.Value.Text;
                 }
             }
 
