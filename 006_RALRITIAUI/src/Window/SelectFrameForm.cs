@@ -112,7 +112,7 @@ namespace RALRITIA.UI.Window
             }
         }
 
-        private bool LocateFrame(Frame selected, IUserInteraction userIter)
+        private bool LocateFrame(Frame selected, IUserInteraction userInteraction)
         {
             // The dialog is hidden while the user drags in the drawing, and LoopLocateFrame shows
             // it again once the loop ends.
